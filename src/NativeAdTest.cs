@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent(typeof(CanvasRenderer))]
+[RequireComponent(typeof(RectTransform))]
+public class NativeAdTest : MonoBehaviour
+{
+
+}
