@@ -43,7 +43,7 @@ public class ScrollItem : MonoBehaviour {
     public void SetSaveItem( SaveItem sItem )
     {
 		saveItem = sItem;
-        this.transform.Find("Panel").Find("Panel").Find("Date").Find("Date").GetComponent<Text>().text = sItem.date.ToString("dd.MM.yyyy hh:mm:ss");
+        this.transform.Find("Panel").Find("Panel").Find("Date").Find("Date").GetComponent<Text>().text = sItem.date.ToString("dd.MM.yyyy HH:mm:ss");
     }
 	public void SetColor(MaterialColorCombination colorComb)
 	{
@@ -131,7 +131,8 @@ public class ScrollItem : MonoBehaviour {
         {
             path = "Screens/SANDALS/" + heel + "/";
         }
-		path += part.id;
+		if (part != null)
+			path += part.id;
 		Texture2D t = Resources.Load<Texture2D> (path); 
 
         if (part != null)

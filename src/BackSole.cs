@@ -1,0 +1,6 @@
+/*
+ * Back of the sole with the heel.
+ */
+public class BackSole : PartOfShoe
+{
+}
