@@ -50,7 +50,6 @@ namespace UnityEngine
             System.IO.Directory.CreateDirectory(persistentDataPath);
             PlayerPrefs.Load();
             LoadScene(0);
-            foreach (MonoBehaviour mb in behaviours.ToList()) Send(mb, "OnApplicationPause", false);
         }
 
         public static void LoadScene(int index)
@@ -61,7 +60,10 @@ namespace UnityEngine
             try { SceneBuilder(index); }
             finally { building = false; }
             loadedScene = index;
-            foreach (GameObject go in roots.ToList()) if (go.activeInHierarchy) Activate(go);
+            List<GameObject> scene = roots.Where(go => !go.keepOnLoad).ToList();
+            foreach (GameObject go in scene) if (go.activeInHierarchy) Activate(go);
+            // The app is starting up: its scenes hear OnApplicationPause(false) right after Awake.
+            foreach (MonoBehaviour mb in behaviours.Where(b => scene.Contains(b.transform.root())).ToList()) if (Live(mb)) Send(mb, "OnApplicationPause", false);
             Debug.Log("Loaded scene " + index);
         }
 

@@ -34,6 +34,8 @@ namespace UnityEngine
             return t;
         }
 
+        internal GameObject root() { return parent == null ? gameObject : parent.root(); }
+
         internal IEnumerable<Transform> Subtree()
         {
             yield return this;
