@@ -45,14 +45,8 @@ namespace UnityEngine
         public Vector2 GetTextureScale(string p) { return scales.TryGetValue(p, out Vector2 v) ? v : new Vector2(1, 1); }
         public void SetTextureScale(string p, Vector2 v) { scales[p] = v; }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-        /// <summary>Every property with its value, for the host's "show".</summary>
-        public IEnumerable<string> Describe()
-        {
-            return colors.Select(kv => kv.Key + "=" + kv.Value)
-                .Concat(floats.Select(kv => kv.Key + "=" + kv.Value.ToString("0.###")))
-                .Concat(textures.Select(kv => kv.Key + "=" + (kv.Value == null ? "none" : kv.Value.name)))
-                .Concat(scales.Select(kv => kv.Key + "_ST=" + kv.Value));
-        }
+        /// <summary>The colours with their values, for the host's "show".</summary>
+        public IEnumerable<string> Describe() { return colors.Select(kv => kv.Key + "=" + kv.Value); }
     }
 
     public class ProceduralMaterial : Material
