@@ -327,11 +327,6 @@ public class ScrollItem : MonoBehaviour {
 			case "col":
 				currentId = currentColorCobination.id;
 				currentPrice = currentColorCobination.price;
-				if (currentColorCobination.colorCobinationIds [0] != currentColorCobination.colorCobinationIds [1]) {
-					transform.Find ("colors").Find ("Group").Find ("Switch").gameObject.SetActive (true);
-				} else {
-					transform.Find ("colors").Find ("Group").Find ("Switch").gameObject.SetActive (false);
-				}
 				propName = "colors";
 				materialMenagerScript.refresh = true;
 				break;
@@ -365,7 +360,6 @@ public class ScrollItem : MonoBehaviour {
 					currentPrice = currentFrontSole.price;
 					propName = "frontSole";
 				}
-				SaveMenager.purchasedModels.Add(currentId);
 				break;
 		}
 		if(SaveMenager.BuyItem (currentId, currentPrice, whatToSave))
@@ -374,12 +368,18 @@ public class ScrollItem : MonoBehaviour {
 			base.transform.Find ("Price").gameObject.SetActive(false);
 			switch (whatToSave) {
 				case "col":
+					if (currentColorCobination.colorCobinationIds [0] != currentColorCobination.colorCobinationIds [1]) {
+						transform.Find ("colors").Find ("Group").Find ("Switch").gameObject.SetActive (true);
+					} else {
+						transform.Find ("colors").Find ("Group").Find ("Switch").gameObject.SetActive (false);
+					}
 					onColorClick ();
 					break;
 				case "acc":
 					onAccessoriesClick ();
 					break;
 				case "mod":
+					SaveMenager.purchasedModels.Add(currentId);
 					onClick ();
 					break;
 			}
