@@ -703,6 +703,9 @@ public class MaterialMenager : MonoBehaviour
 
             substanceCardMenagerScript.RefreshSelection();
 
+            Debug.Log("AAAAAAAAAAAAAAAAAAAAQQQQQQQQQQQQQQQQQQQQ  " + tempMat.oneColor);
+            RefreshColorScrollHolder(tempMat.oneColor);
+
             if (GlobalVariables.currentShoe.currentMaterialName != null)
             {
                 SelectColorInScrollHolder(materialName);
@@ -711,9 +714,6 @@ public class MaterialMenager : MonoBehaviour
             {
                 SelectColorInScrollHolder(string.Empty);
             }
-
-            Debug.Log("AAAAAAAAAAAAAAAAAAAAQQQQQQQQQQQQQQQQQQQQ  " + tempMat.oneColor);
-            RefreshColorScrollHolder(tempMat.oneColor);
         }
     }
 

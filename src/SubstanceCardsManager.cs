@@ -115,6 +115,9 @@ public class SubstanceCardsManager : MonoBehaviour
         listSolePartsMaterials = new List<SubstanceMaterial>();
         listMetalPartsMaterials = new List<SubstanceMaterial>();
         listOtherPartsMaterials = new List<SubstanceMaterial>();
+        listSolePartsProcMaterials = new List<KeyValuePair<int, ProceduralMaterial>>();
+        listMetalPartsProcMaterials = new List<KeyValuePair<int, ProceduralMaterial>>();
+        listOtherPartsProcMaterials = new List<KeyValuePair<int, ProceduralMaterial>>();
 
         progressBar = GameObject.Find("UiCanvasMainMenu").transform.Find("Panel").Find("Panel").Find("ProgressBar").Find("ProgressBar").gameObject;
     }
