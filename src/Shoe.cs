@@ -73,7 +73,7 @@ public class Shoe
                     GameObject copy = Object.Instantiate(original);
                     copy.name = original.name + (side < 0 ? "Left" : "Right");
                     copy.transform.SetParent(original.transform.parent);
-                    copy.transform.localPosition = original.transform.localPosition + new Vector3(side * 0.6f, 0, 0);
+                    copy.transform.localPosition = original.transform.localPosition + new Vector3(side * 1.2f, 0, 0);
                     foreach (Collider collider in copy.GetComponentsInChildren<Collider>(true))
                     {
                         collider.enabled = false;

@@ -88,7 +88,7 @@ public class PaintTests
     {
         using (Play play = Paint(0, "Outside"))
         {
-            Vector3 centre = Game.Find(Cards + "COLLIDER").transform.position + new Vector3(0, 6, 0);
+            Vector3 centre = Game.Find(Cards + "COLLIDER").transform.position + new Vector3(0, 4.5f, 0);
             float before = Card(0).transform.position.x;
             for (int drag = 0; drag < 3; drag++)
             {
