@@ -199,7 +199,7 @@ public class Game
             switch (c)
             {
                 case Text x: parts.Add("Text \"" + x.text + "\" " + x.color); break;
-                case Image x: parts.Add("Image" + (x.enabled ? "" : " (disabled)") + " " + x.color + (x.sprite != null ? " sprite " + x.sprite.name : "") + (x.fillAmount < 1 ? " fill " + x.fillAmount.ToString("0.00") : "")); break;
+                case Image x: parts.Add("Image" + (x.enabled ? "" : " (disabled)") + " " + x.color + (x.sprite != null ? " sprite " + x.sprite.name : "") + (x.type == Image.Type.Filled ? " fill " + x.fillAmount.ToString("0.00") : "")); break;
                 case Button x: parts.Add("Button" + (x.enabled && x.interactable ? "" : " (disabled)")); break;
                 case Slider x: parts.Add("Slider " + x.value.ToString("0.###")); break;
                 case Animator x: parts.Add("Animator {" + string.Join(", ", x.Parameters.Select(p => p.Key + "=" + p.Value)) + "}"); break;

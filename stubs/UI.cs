@@ -48,6 +48,8 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
+        public enum Type { Simple, Filled }
+        public Type type;
         float fill = 1;
         public Sprite sprite;
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
