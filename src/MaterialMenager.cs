@@ -324,7 +324,7 @@ public class MaterialMenager : MonoBehaviour
             String type = GameObject.Find("TypeOfShoe").GetComponent<Text>().text;
             String groupName = GameObject.Find("GroupName").GetComponent<Text>().text;
 
-            Material matWin = ReturnMaterialWin(groupName);
+            Material matWin = ReturnMaterialWin(type);
 
 
 

@@ -124,6 +124,8 @@ public class MenuManager : MonoBehaviour
         audioMenagerScript = sceneCamera.GetComponent<AudioMenager>();
         languageManagerScript = sceneCamera.GetComponent<LanguageManager>();
         modelMenagerScript = sceneCamera.GetComponent<ModelMenager>();
+        typeOfShoeTxt = GameObject.Find("TypeOfShoe").GetComponent<Text>();
+        groupNameTxt = GameObject.Find("GroupName").GetComponent<Text>();
         // ShowMenu can use the accessories and material scripts on some transitions, so the
         // lookups above must come first.
         ShowMenu(CurrentMenu);
