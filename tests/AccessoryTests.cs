@@ -13,10 +13,8 @@ public class AccessoryTests
     static Play Decorate(int design, string type, string button, int coins = 0)
     {
         Play play = new Play().Prefs("coins=" + coins).Start();
-        play.Run("send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/Load", "frames 1",
-            "send UiCanvasMainMenu/Load/Scroll/Content/Button_" + design + " ScrollItem.onClickLoad",
-            "send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/BuildMode3.5",
-            Camera + "AccessoriesMenager.RefreshScrollHolder " + type,
+        play.Design(design, "BuildMode3.5");
+        play.Run(Camera + "AccessoriesMenager.RefreshScrollHolder " + type,
             "send " + Scroll + button + " ScrollItem.onAccessoriesClick",
             Camera + "AccessoriesMenager.DisableAccessoriesSelection false", "frames 1");
         return play;

@@ -9,10 +9,8 @@ public class DesignerToolTests
 
     static Play Designing(Play play)
     {
-        play.Start().Run("send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/Load", "frames 1",
-            "send UiCanvasMainMenu/Load/Scroll/Content/Button_-1 ScrollItem.onClickLoad",
-            "send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/BuildMode3",
-            Camera + "MaterialMenager.SetProcedularMaterial Outside", "frames 30",
+        play.Start().Design(-1, "BuildMode3");
+        play.Run(Camera + "MaterialMenager.SetProcedularMaterial Outside", "frames 30",
             "send UiCanvasMainMenu MenuManager.typeOfShoe=Outside", "frames 1");
         return play;
     }

@@ -10,7 +10,7 @@ public class FinalViewTests
     static Play Loaded()
     {
         Play play = new Play().Start();
-        play.Run(Menus + "Load", "frames 1", "send UiCanvasMainMenu/Load/Scroll/Content/Button_-1 ScrollItem.onClickLoad", Menus + "BuildMode3");
+        play.Design(-1, "BuildMode3");
         return play;
     }
 

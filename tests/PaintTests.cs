@@ -13,10 +13,8 @@ public class PaintTests
     static Play Paint(int coins, string part)
     {
         Play play = new Play().Prefs("coins=" + coins).Start();
-        play.Run("send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/Load", "frames 1",
-            "send UiCanvasMainMenu/Load/Scroll/Content/Button_-1 ScrollItem.onClickLoad",
-            "send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/BuildMode3",
-            Camera + "MaterialMenager.SetProcedularMaterial " + part, "frames 60");
+        play.Design(-1, "BuildMode3");
+        play.Run(Camera + "MaterialMenager.SetProcedularMaterial " + part, "frames 60");
         return play;
     }
 

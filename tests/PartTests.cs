@@ -11,9 +11,7 @@ public class PartTests
     static Play LoadAndList(int coins, int design, string category)
     {
         Play play = new Play().Prefs("coins=" + coins).Start();
-        play.Run("send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/Load", "frames 1",
-            "send UiCanvasMainMenu/Load/Scroll/Content/Button_" + design + " ScrollItem.onClickLoad",
-            "send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/BuildMode2");
+        play.Design(design, "BuildMode2");
         play.Run("send ShoeStandScene/HolderCamera/SceneCamera ModelMenager.partOfShoe=" + category, "send UiCanvasMainMenu/BuildMode2/SCROLLholder DisableObject.LoadScroll");
         return play;
     }

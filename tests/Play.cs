@@ -50,6 +50,14 @@ public class Play : IDisposable
 
     public string Output { get { return output.ToString(); } }
 
+    /// <summary>Opens the Load list, loads a saved design and opens a menu, as the player does.</summary>
+    public string Design(int indexName, string menu)
+    {
+        return Run("send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/Load", "frames 1",
+            "send UiCanvasMainMenu/Load/Scroll/Content/Button_" + indexName + " ScrollItem.onClickLoad",
+            "send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/" + menu);
+    }
+
     public static T Get<T>(string path) { return Game.Find(path).GetComponent<T>(); }
 
     public void Dispose()

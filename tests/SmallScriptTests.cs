@@ -30,8 +30,7 @@ public class SmallScriptTests
         {
             const string Scroll = "UiCanvasMainMenu/BuildMode2/SCROLLholder/ScrollMesh/Scroll/";
             string[] list = { "send ShoeStandScene/HolderCamera/SceneCamera ModelMenager.partOfShoe=backShoes", "send UiCanvasMainMenu/BuildMode2/SCROLLholder DisableObject.LoadScroll", "frames 1" };
-            play.Run("send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/Load", "frames 1", "send UiCanvasMainMenu/Load/Scroll/Content/Button_-1 ScrollItem.onClickLoad",
-                "send UiCanvasMainMenu MenuManager.ShowMenu UiCanvasMainMenu/BuildMode2");
+            play.Design(-1, "BuildMode2");
             play.Run(list);
             play.Run("send " + Scroll + "Button_2 ScrollItem.UnlockAll");
             Assert.True(Play.Get<Menu>("UiCanvasMainMenu/Alert").IsOpen);
