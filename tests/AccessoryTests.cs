@@ -80,6 +80,8 @@ public class AccessoryTests
             Assert.Equal("There is no room for a copy here.", Play.Get<Text>("UiCanvasMainMenu/PopUp/Panel/Message").text);
             play.Run(Camera + "AccessoriesMenager.MoveLeft true", Camera + "AccessoriesMenager.CopyCurrentAccessory");
             Assert.Equal(5, Placed().Length);
+            play.Run(Camera + "AccessoriesMenager.RemoveLastAccessory", "frames 1");
+            Assert.Equal(4, Placed().Length);
         }
     }
 
