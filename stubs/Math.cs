@@ -84,7 +84,6 @@ namespace UnityEngine
             Vector3 f = forward.normalized;
             if (f == Vector3.zero) return identity;
             Vector3 r = Vector3.Cross(up, f).normalized;
-            if (r == Vector3.zero) r = Vector3.Cross(new Vector3(1, 0, 0) * -1, f).normalized;
             if (r == Vector3.zero) r = new Vector3(1, 0, 0);
             Vector3 u = Vector3.Cross(f, r);
             var m = new SN.Matrix4x4(r.x, r.y, r.z, 0, u.x, u.y, u.z, 0, f.x, f.y, f.z, 0, 0, 0, 0, 1);

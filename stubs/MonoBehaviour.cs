@@ -63,11 +63,6 @@ namespace UnityEngine
             foreach (Coroutine c in Host.coroutines.Where(c => c.owner == this && c.methodName == methodName)) c.done = true;
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Host.coroutines.Where(c => c.owner == this)) c.done = true;
-        }
-
         public void Invoke(string methodName, float time) { invokes.Add((methodName, Time.time + time)); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.name == methodName); }
 
@@ -79,8 +74,6 @@ namespace UnityEngine
                 if (!destroyed && gameObject.activeInHierarchy) Host.Send(this, i.name);
             }
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

@@ -156,14 +156,12 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-        public string url { get; private set; }
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
         public bool isDone { get; private set; }
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 if (url.StartsWith("file://"))

@@ -38,7 +38,6 @@ namespace UnityEngine
         public float GetFloat(string p) { return floats.TryGetValue(p, out float f) ? f : 0; }
         public void SetFloat(string p, float f) { floats[p] = f; }
         public int GetInt(string p) { return (int)GetFloat(p); }
-        public void SetInt(string p, int i) { floats[p] = i; }
         public Texture GetTexture(string p) { return textures.TryGetValue(p, out Texture t) ? t : null; }
         public void SetTexture(string p, Texture t) { textures[p] = t; }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
@@ -84,12 +83,11 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (rect.x < 0 || rect.y < 0 || rect.x + rect.width > texture.width || rect.y + rect.height > texture.height)
                 throw new ArgumentException("Could not create sprite: rect outside the texture");
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { texture = texture, name = texture.name };
         }
     }
 
