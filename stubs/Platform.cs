@@ -78,10 +78,12 @@ namespace UnityEngine
             foreach (string line in File.ReadAllLines(FilePath))
             {
                 int eq = line.IndexOf('=');
-                if (eq > 0) values[line.Substring(0, eq)] = line.Substring(eq + 1);
+                if (eq > 0) values[Uri.UnescapeDataString(line.Substring(0, eq))] = Uri.UnescapeDataString(line.Substring(eq + 1));
             }
         }
-        public static void Save() { File.WriteAllLines(FilePath, values.Select(kv => kv.Key + "=" + kv.Value)); }
+        /// <summary>'%', '=' and line breaks are written as %XX, so each key and value reads back as written.</summary>
+        static string Escape(string s) { return s.Replace("%", "%25").Replace("=", "%3D").Replace("\r", "%0D").Replace("\n", "%0A"); }
+        public static void Save() { File.WriteAllLines(FilePath, values.Select(kv => Escape(kv.Key) + "=" + Escape(kv.Value))); }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static int GetInt(string key) { int i; return values.TryGetValue(key, out string v) && int.TryParse(v, out i) ? i : 0; }
         public static string GetString(string key) { return values.TryGetValue(key, out string v) ? v : ""; }

@@ -46,6 +46,21 @@ public class OfferTests
     }
 
     [Fact]
+    public void AnOfferTakenStaysTakenAfterARestart()
+    {
+        using (var web = new WebServer())
+        using (Play play = new Play(web.Url).Start())
+        {
+            string[] urls = GlobalVariables.arrDownloadInstall;
+            Assert.Contains("Application.OpenURL: " + urls[0], play.Run(Camera + "GiftLogic.DownloadInstall", "frames 1", "pause", "resume", "quit"));
+            play.Start();
+            string printed = play.Run(Camera + "GiftLogic.DownloadInstall", "frames 1");
+            Assert.DoesNotContain("Application.OpenURL: " + urls[0], printed);
+            Assert.Contains("Application.OpenURL: " + urls[1], printed);
+        }
+    }
+
+    [Fact]
     public void WhenEveryOfferIsTakenTheStoreClosesAndTheMoneyButtonNoLongerOpensIt()
     {
         using (var web = new WebServer())
