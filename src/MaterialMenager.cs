@@ -414,8 +414,8 @@ public class MaterialMenager : MonoBehaviour
             Material curMat;
             MenuManager matMenager = GameObject.Find("UiCanvasMainMenu").GetComponent<MenuManager>();
             curMat = ReturnMaterialWin(matMenager.typeOfShoe.ToString());
-            Color color1 = curMat.GetColor("DiffuseColor1");
-            Color color2 = curMat.GetColor("DiffuseColor2");
+            Color color1 = curMat.GetColor("_Color1");
+            Color color2 = curMat.GetColor("_Color2");
 
             int id1 = GetMaxIdForColor(color1);
             MaterialColor maxColor = new MaterialColor(color1);

@@ -43,26 +43,25 @@ public class DesignerToolTests
     }
 
     [Fact]
-    public void ColourPairsAreSavedWithNewIdsOrTheIdsTheyAlreadyHave()
+    public void ColourPairsAreSavedAsThePartShowsThemWithNewIdsOrTheIdsTheyAlreadyHave()
     {
+        const string Colors = "UiCanvasMainMenu/BuildMode3/SCROLLholder/ScrollMesh2/Scroll/";
         using (Play play = Designing(new Play()))
         {
-            Outside().SetColor("DiffuseColor1", new Color(1, 0.6f, 0.75f));
-            Outside().SetColor("DiffuseColor2", new Color(0.83f, 0.69f, 0.22f));
-            play.Run("type UiCanvasMainMenu/DesignerTools/ColPrice 10", Camera + "MaterialMenager.SaveColorCombination");
-            Assert.Equal(5, GlobalVariables.listOfColorCombinations.Count(c => c.id >= 0));
-            Outside().SetColor("DiffuseColor2", new Color(0.5f, 0.5f, 0.5f));
-            play.Run(Camera + "MaterialMenager.SaveColorCombination");
-            string saved = File.ReadAllText(Path.Combine(play.Data, "SavedColors.xml"));
-            Assert.Contains("<id>6</id>", saved);
-            Assert.Equal(new[] { 3, 6 }, GlobalVariables.listOfColorCombinations.Last().colorCobinationIds);
-            Assert.Equal(10, GlobalVariables.listOfColorCombinations.Last().price);
+            play.Run("send " + Colors + "DiffuseColor_2 ScrollItem.onColorClick", "send " + Colors + "DiffuseColor_2 ScrollItem.onSwitchColorClick",
+                "type UiCanvasMainMenu/DesignerTools/ColPrice 10", Camera + "MaterialMenager.SaveColorCombination");
+            play.Run("send " + Colors + "DiffuseColor_4 ScrollItem.onColorClick", "type UiCanvasMainMenu/DesignerTools/ColPrice 15", Camera + "MaterialMenager.SaveColorCombination");
+            play.Run("send " + Colors + "DiffuseColor_4 ScrollItem.onSwitchColorClick", Camera + "MaterialMenager.SaveColorCombination");
+            Assert.Equal(6, GlobalVariables.listOfColors.Count(c => c.id >= 0));
+            Assert.Equal(new[] { "5:1,0:10", "6:0,5:15" }, GlobalVariables.listOfColorCombinations.Where(c => c.id >= 0).Skip(5).Select(c => c.id + ":" + string.Join(",", c.colorCobinationIds) + ":" + c.price));
 
+            play.Run("send " + Colors + "DiffuseColor_2 ScrollItem.onColorClick");
             Outside().SetColor("_Color1", new Color(0.2f, 0.2f, 0.2f));
-            play.Run(Camera + "MaterialMenager.ReplaceColor");
-            play.Run("quit");
-            play.Start();
+            play.Run(Camera + "MaterialMenager.ReplaceColor", "quit");
+            Designing(play);
             Assert.Equal(new Color(0.2f, 0.2f, 0.2f), GlobalVariables.listOfColors.Find(c => c.id == 0).color);
+            Assert.Equal("10", Play.Get<UnityEngine.UI.Text>(Colors + "DiffuseColor_5/Price/Text").text);
+            Assert.Equal("15", Play.Get<UnityEngine.UI.Text>(Colors + "DiffuseColor_6/Price/Text").text);
         }
     }
 }
