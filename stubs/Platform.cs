@@ -103,29 +103,31 @@ namespace UnityEngine
     {
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
-        static Object LoadFile(string file)
+        /// <summary>A picture asked for as a Sprite comes as a sprite of the whole texture, as for a sprite texture.</summary>
+        static Object LoadFile(string file, Type asked)
         {
             string ext = Path.GetExtension(file).ToLowerInvariant();
             Object o = null;
             if (ext == ".png") o = Texture2D.FromPng(File.ReadAllBytes(file));
             else if (ext == ".xml" || ext == ".txt") o = new TextAsset { text = File.ReadAllText(file) };
             if (o != null) o.name = Path.GetFileNameWithoutExtension(file);
+            if (o is Texture2D t && asked == typeof(Sprite)) o = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
             return o;
         }
 
-        public static Object Load(string path)
+        public static Object Load(string path, Type asked = null)
         {
             string dir = Path.GetDirectoryName(Path.Combine(Root, path));
             if (!Directory.Exists(dir)) return null;
             string file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault();
-            return file == null ? null : LoadFile(file);
+            return file == null ? null : LoadFile(file, asked);
         }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static T[] LoadAll<T>(string path) where T : Object
         {
             string dir = Path.Combine(Root, path);
             if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Select(LoadFile).OfType<T>().ToArray();
+            return Directory.GetFiles(dir).Select(f => LoadFile(f, typeof(T))).OfType<T>().ToArray();
         }
     }
 

@@ -31,6 +31,21 @@ public class AccessoryTests
     static Transform Accessory(string name) { return Game.Find(Created + "/" + name).transform; }
 
     [Fact]
+    public void EachRhinestoneInTheListShowsItsPictureInItsColour()
+    {
+        using (Play play = Decorate(-1, "rhinestones", "RhineStones_11"))
+        {
+            foreach (Accessories stone in GlobalVariables.listOfRhinestones)
+            {
+                Image picture = Play.Get<Image>(Scroll + "RhineStones_" + stone.id + "/Access");
+                Assert.Equal(stone.name, picture.sprite.name);
+                Assert.Equal(GlobalVariables.listOfColors.Find(c => c.id == stone.idOfColor).color, picture.color);
+            }
+            Assert.NotEqual(Play.Get<Image>(Scroll + "RhineStones_11/Access").color, Play.Get<Image>(Scroll + "RhineStones_12/Access").color);
+        }
+    }
+
+    [Fact]
     public void RhinestonesArePlacedMovedScaledCopiedAndRemoved()
     {
         using (Play play = Decorate(-1, "rhinestones", "RhineStones_11"))
