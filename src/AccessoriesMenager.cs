@@ -236,6 +236,7 @@ public class AccessoriesMenager : MonoBehaviour {
             RefreshScrollHolder(lastSelectedAccess.GetComponent<AccessoriesDescription>().typeOfAccessories);
             RefreshSelect();
 
+            lastRotateSliderValue = 0.5f;
             rotateSlider.value = 0.5f;
             scaleSlider.value = lastSelectedAccess.transform.localScale.x;
 
@@ -954,6 +955,7 @@ public class AccessoriesMenager : MonoBehaviour {
 
                         GetAngleOfRotation(currentAccessories.transform);
                         lastSelectedAccess = currentAccessories;
+                        lastRotateSliderValue = 0.5f;
                         rotateSlider.value = 0.5f;
                         scaleSlider.value = 1;
 

@@ -80,6 +80,22 @@ public class AccessoryTests
     }
 
     [Fact]
+    public void TheRotateSliderTurnsOnlyTheSelectedAccessory()
+    {
+        using (Play play = Decorate(-1, "rhinestones", "RhineStones_11"))
+        {
+            play.Run(Mouse(new Vector3(-0.8f, 0.8f, -0.5f), "down", "up"));
+            play.Run("frames 30", "send UiCanvasMainMenu/BuildMode3.5/Controls/RotateSlider Slider.value=0.75");
+            Assert.Equal(90, Accessory("RhineStoneRound_1").localEulerAngles.z, 2);
+            play.Run(Mouse(new Vector3(-0.8f, 0.3f, -0.5f), "down", "up"));
+            play.Run("frames 30");
+            Assert.Equal(0, Accessory("RhineStoneRound_2").localEulerAngles.z, 2);
+            play.Run("send UiCanvasMainMenu/BuildMode3.5/Controls/RotateSlider Slider.value=1", Camera + "AccessoriesMenager.MoveLeft true");
+            Assert.Equal(new[] { 0f, 90f, 180f }, Placed().Select(n => System.MathF.Round(Accessory(n).localEulerAngles.z)));
+        }
+    }
+
+    [Fact]
     public void ACopyNeedsRoomBesideTheAccessory()
     {
         using (Play play = Decorate(-2, "rhinestones", "RhineStones_11"))
