@@ -87,11 +87,28 @@ public class AccessoryTests
             play.Run(Mouse(new Vector3(-0.8f, 0.8f, -0.5f), "down", "up"));
             play.Run("frames 30", "send UiCanvasMainMenu/BuildMode3.5/Controls/RotateSlider Slider.value=0.75");
             Assert.Equal(90, Accessory("RhineStoneRound_1").localEulerAngles.z, 2);
-            play.Run(Mouse(new Vector3(-0.8f, 0.3f, -0.5f), "down", "up"));
+            play.Run(Mouse(new Vector3(-0.8f, 0.6f, -0.5f), "down", "up"));
             play.Run("frames 30");
             Assert.Equal(0, Accessory("RhineStoneRound_2").localEulerAngles.z, 2);
             play.Run("send UiCanvasMainMenu/BuildMode3.5/Controls/RotateSlider Slider.value=1", Camera + "AccessoriesMenager.MoveLeft true");
             Assert.Equal(new[] { 0f, 90f, 180f }, Placed().Select(n => System.MathF.Round(Accessory(n).localEulerAngles.z)));
+        }
+    }
+
+    [Fact]
+    public void DraggingAPlacedAccessoryMovesItAndLeavesTheShoeStill()
+    {
+        using (Play play = Decorate(-1, "rhinestones", "RhineStones_11"))
+        {
+            play.Run(Mouse(new Vector3(-0.8f, 0.8f, -0.5f), "down", "up"));
+            play.Run("frames 90");
+            Transform placed = Accessory("RhineStoneRound_1"), holder = Game.Find("ShoeStandScene/RotationHolder").transform;
+            Vector3 from = placed.localPosition;
+            float angle = holder.eulerAngles.y;
+            Vector3 p = Play.Get<UnityEngine.Camera>("ShoeStandScene/HolderCamera/SceneCamera").WorldToScreenPoint(placed.position);
+            play.Run("mouse down " + p.x + " " + p.y, "frames 1", "mouse move " + (p.x + 62) + " " + p.y, "frames 1", "mouse up " + (p.x + 62) + " " + p.y, "frames 1");
+            Assert.Equal(angle, holder.eulerAngles.y, 2);
+            Assert.NotEqual(from, placed.localPosition);
         }
     }
 
