@@ -292,6 +292,9 @@ public class MaterialMenager : MonoBehaviour
                     case "ShoeOutlineMaterial":
                         materialsOld.Add(outlineWinMat);
                         break;
+                    default:
+                        materialsOld.Add(model.GetComponent<Renderer>().sharedMaterials[i]);
+                        break;
                 }
             }
 
@@ -385,10 +388,10 @@ public class MaterialMenager : MonoBehaviour
             material.diffuseTextureTileX = matWin.mainTextureScale.x;
             material.diffuseTextureTileY = matWin.mainTextureScale.y;
 
+            material.idOfCombination = GlobalVariables.currentShoe.ReturnMaterial(GlobalVariables.currentShoe.currentMaterialName).idOfCombination;
             GlobalVariables.listOfAllMaterials.Add(material);
             Parser.SaveMaterialXML("SavedMaterials");
             this.groupName = string.Empty;
-            material.idOfCombination = GlobalVariables.currentShoe.ReturnMaterial(GlobalVariables.currentShoe.currentMaterialName).idOfCombination;
             UpdateMaterilasForPreview(material.idOfCombination);
             RefreshMaterialScrollHolder(material.groupName);
             Debug.Log("SAVED MATERIAL AND COLOR ID = " + material.id);
@@ -423,7 +426,7 @@ public class MaterialMenager : MonoBehaviour
             bool toAdd = false;
             foreach (var item in GlobalVariables.listOfColors)
             {
-                if (item.id >= 0 && item.id == maxColor.id)
+                if (item.id == maxColor.id)
                 {
                     toAdd = true;
 
@@ -443,7 +446,7 @@ public class MaterialMenager : MonoBehaviour
                 toAdd = false;
                 foreach (var item in GlobalVariables.listOfColors)
                 {
-                    if (item.id >= 0 && item.id == maxColor2.id)
+                    if (item.id == maxColor2.id)
                     {
                         toAdd = true;
 
@@ -572,14 +575,16 @@ public class MaterialMenager : MonoBehaviour
     public int GetMaxIdForColor(Color color)
     {
         int id = -1;
+        bool found = false;
         foreach (MaterialColor item in GlobalVariables.listOfColors)
         {
             if (color.r == item.color.r && color.g == item.color.g && color.b == item.color.b && color.a == item.color.a)
             {
                 id = item.id;
+                found = true;
             }
         }
-        if (id == -1)
+        if (!found)
         {
             foreach (MaterialColor item in GlobalVariables.listOfColors)
             {
@@ -857,10 +862,10 @@ public class MaterialMenager : MonoBehaviour
         {
             accessoriesMenagerScript.idOfAccessories = -1;
             accessoriesMenagerScript.playedTutorial = false;
-            GlobalVariables.currentShoe.refToOriginalModels.Clear();
             SubstanceMaterial mat = new SubstanceMaterial();
             if (GlobalVariables.currentShoe != null)
             {
+                GlobalVariables.currentShoe.refToOriginalModels.Clear();
 
 
                 mat = GlobalVariables.listOfMaterialsForMetal[0];
@@ -903,7 +908,7 @@ public class MaterialMenager : MonoBehaviour
 
                 GlobalVariables.currentShoe.SetMaterial(mat);
 
-                mat.idOfCombination = -7;
+                mat.idOfCombination = -6;
                 mat.materialName = "Outline";
 
                 GlobalVariables.currentShoe.SetMaterial(mat);
@@ -960,7 +965,7 @@ public class MaterialMenager : MonoBehaviour
 
                 GlobalVariables.currentShoe.SetMaterial(mat);
 
-                mat.idOfCombination = -7;
+                mat.idOfCombination = -6;
                 mat.materialName = "Outline";
 
                 GlobalVariables.currentShoe.SetMaterial(mat);

@@ -29,6 +29,7 @@ public class DesignerToolTests
             play.Run("quit");
             play.Start();
             Assert.Equal(9, GlobalVariables.listOfMaterialsForOtherParts.Count);
+            Assert.Equal(2, GlobalVariables.listOfAllMaterials.Find(m => m.id == 12).idOfCombination);
         }
     }
 
@@ -62,6 +63,9 @@ public class DesignerToolTests
             Assert.Equal(new Color(0.2f, 0.2f, 0.2f), GlobalVariables.listOfColors.Find(c => c.id == 0).color);
             Assert.Equal("10", Play.Get<UnityEngine.UI.Text>(Colors + "DiffuseColor_5/Price/Text").text);
             Assert.Equal("15", Play.Get<UnityEngine.UI.Text>(Colors + "DiffuseColor_6/Price/Text").text);
+
+            play.Run(Camera + "MaterialMenager.ResetMaterials", "type UiCanvasMainMenu/DesignerTools/ColPrice 10", Camera + "MaterialMenager.SaveColorCombination");
+            Assert.Single(GlobalVariables.listOfColors, c => c.id == -7);
         }
     }
 }
