@@ -310,14 +310,14 @@ public class MenuManager : MonoBehaviour
 
     /// <summary>
     /// Same alert screen with free text; the image is shown only for Facebook messages. This
-    /// overload leaves currentMessageID unchanged, so OK then acts on whatever ID the last numbered
-    /// alert stored.
+    /// overload puts currentMessageID back to its start value 0, so OK then just goes back.
     /// </summary>
     public void ShowAlert(string message, bool faceBook)
     {
         GameObject go = GameObject.Find("UiCanvasMainMenu").transform.Find("Alert").gameObject;
         ShowMenu(go.GetComponent<Menu>());
         Text msgAlert = go.transform.Find("Panel").Find("Panel").Find("Message").GetComponent<Text>();
+        GlobalVariables.currentMessageID = 0;
         msgAlert.text = message;
         if (faceBook)
         {
@@ -434,15 +434,15 @@ public class MenuManager : MonoBehaviour
     /// </summary>
     public void ShowMenu(Menu menu)
     {
-        if (menu.name == "MainMenu" && CurrentMenu != null && CurrentMenu.name == "BuildMode4")
+        if (menu != null && menu.name == "MainMenu" && CurrentMenu != null && CurrentMenu.name == "BuildMode4")
         {
             accessoriesMenagerScript.animatedTint = false;
         }
-        if (menu.name == "BuildMode4" && CurrentMenu != null && CurrentMenu.name == "BuildMode3")
+        if (menu != null && menu.name == "BuildMode4" && CurrentMenu != null && CurrentMenu.name == "BuildMode3")
         {
             accessoriesMenagerScript.animatedTint = false;
         }
-        if (menu.name == "BuildMode3" && CurrentMenu != null && CurrentMenu.name == "BuildMode4")
+        if (menu != null && menu.name == "BuildMode3" && CurrentMenu != null && CurrentMenu.name == "BuildMode4")
         {
             accessoriesMenagerScript.animatedTint = false;
         }
