@@ -99,13 +99,13 @@ public class SubstanceItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Edits the shared material in place, so every renderer using it changes too. One-colour
-    /// materials get no main texture; the same tiling goes to both the main and bump maps, and a
-    /// missing resource leaves a null texture.
+    /// Edits this card's own copy of its material, so cards made from one prefab keep their own
+    /// textures. One-colour materials get no main texture; the same tiling goes to both the main
+    /// and bump maps, and a missing resource leaves a null texture.
     /// </summary>
     public void SetMaterial(int index)
     {
-        Material mat = gameObject.GetComponent<Renderer>().sharedMaterial;
+        Material mat = gameObject.GetComponent<Renderer>().material;
         SubstanceMaterial n = GlobalVariables.dicOfAllMaterials[index];
         if (!n.oneColor)
         {
