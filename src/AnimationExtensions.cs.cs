@@ -185,7 +185,7 @@ static internal class AnimationExtensions
         totalFramesPlay = 250;
         AnimationState _currState = animation[clipName];
 
-        float numFram = numberOfFrames;
+        float numFram = Mathf.Abs(numberOfFrames);
         if (player == 1)
         {
             animSpeed1 = (float)numFram / (float)totalFramesPlay;
@@ -409,8 +409,12 @@ static internal class AnimationExtensions
     {
         AnimationState _currState = animation[clipName];
 
-        float numFram = numberOfFrames;
-        braker1 = false;
+        float numFram = Mathf.Abs(numberOfFrames);
+        if (player == 1)
+        {
+            animSpeed1 = (float)numFram / (float)totalFramesPlay;
+            braker1 = false;
+        }
 
         if (player == 2)
         {
@@ -1021,6 +1025,9 @@ static internal class AnimationExtensions
                 onComplete(true);
             }
 
+        }
+        else {
+            animation.PlayFromEnd(clipName);
         }
     }
 }
