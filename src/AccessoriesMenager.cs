@@ -1640,7 +1640,7 @@ public class AccessoriesMenager : MonoBehaviour {
                     }
                     else
                     {
-                        fullName = newFSole.objectName + GlobalVariables.currentShoe.heightOfHeels + "Front" + s;
+                        fullName = oldFSole.objectName + GlobalVariables.currentShoe.heightOfHeels + "Front" + s;
                     }
                 }
                 else
