@@ -83,7 +83,7 @@ static internal class AnimationExtensions
             yield break;
         }
 
-        _currState.normalizedTime += numberOfFrames / (float)frameCount * step;
+        _currState.normalizedTime += numberOfFrames / frameCount * step;
 
 
         if (_currState.normalizedTime > 1.0f) {
@@ -92,8 +92,6 @@ static internal class AnimationExtensions
         else if (_currState.normalizedTime < 0.0f) {
             _currState.normalizedTime = 1.0f + _currState.normalizedTime;
         }
-
-        float currFrame = _currState.normalizedTime * frameCount;
 
         yield return null;
     }
@@ -114,7 +112,7 @@ static internal class AnimationExtensions
             yield break;
         }
 
-        _currState.normalizedTime += numberOfFrames / (float)frameCount * step;
+        _currState.normalizedTime += numberOfFrames / frameCount * step;
 
 
         if (_currState.normalizedTime > 1.0f)
@@ -127,8 +125,6 @@ static internal class AnimationExtensions
             _currState.normalizedTime = 1.0f + _currState.normalizedTime;
             obj.MyCurrentCardNum = obj.MyCurrentCardNum + 6;
         }
-
-        float currFrame = _currState.normalizedTime * frameCount;
 
         yield return null;
     }
@@ -159,7 +155,7 @@ static internal class AnimationExtensions
                 funCounter -= 0.03f;
             }
 
-            _currState.normalizedTime += funCounter / (float)frameCount * step;
+            _currState.normalizedTime += funCounter / frameCount * step;
 
             if (_currState.normalizedTime > 1.0f)
             {
@@ -188,25 +184,25 @@ static internal class AnimationExtensions
         float numFram = Mathf.Abs(numberOfFrames);
         if (player == 1)
         {
-            animSpeed1 = (float)numFram / (float)totalFramesPlay;
+            animSpeed1 = numFram / totalFramesPlay;
             braker1 = false;
         }
 
         if (player == 2)
         {
-            animSpeed2 = (float)numFram / (float)totalFramesPlay;
+            animSpeed2 = numFram / totalFramesPlay;
             braker2 = false;
         }
 
         if (player == 3)
         {
-            animSpeed3 = (float)numFram / (float)totalFramesPlay;
+            animSpeed3 = numFram / totalFramesPlay;
             braker3 = false;
         }
 
         if (player == 4)
         {
-            animSpeed4 = (float)numFram / (float)totalFramesPlay;
+            animSpeed4 = numFram / totalFramesPlay;
             braker4 = false;
         }
 
@@ -215,7 +211,7 @@ static internal class AnimationExtensions
 
 
         int step = 1;
-        bool loop = (_currState.wrapMode == WrapMode.Loop) ? true : false;
+        bool loop = _currState.wrapMode == WrapMode.Loop;
         if (player == 1)
         {
             leftFrames1 = numberOfFrames;
@@ -325,7 +321,7 @@ static internal class AnimationExtensions
             }
 
 
-            _currState.normalizedTime += frames / (float)frameCount * step;
+            _currState.normalizedTime += frames / frameCount * step;
 
             if (_currState.normalizedTime > 1.0f) {
                 if (loop) {
@@ -412,25 +408,25 @@ static internal class AnimationExtensions
         float numFram = Mathf.Abs(numberOfFrames);
         if (player == 1)
         {
-            animSpeed1 = (float)numFram / (float)totalFramesPlay;
+            animSpeed1 = numFram / totalFramesPlay;
             braker1 = false;
         }
 
         if (player == 2)
         {
-            animSpeed2 = (float)numFram / (float)totalFramesPlay;
+            animSpeed2 = numFram / totalFramesPlay;
             braker2 = false;
         }
 
         if (player == 3)
         {
-            animSpeed3 = (float)numFram / (float)totalFramesPlay;
+            animSpeed3 = numFram / totalFramesPlay;
             braker3 = false;
         }
 
         if (player == 4)
         {
-            animSpeed4 = (float)numFram / (float)totalFramesPlay;
+            animSpeed4 = numFram / totalFramesPlay;
             braker4 = false;
         }
 
@@ -439,7 +435,7 @@ static internal class AnimationExtensions
 
 
         int step = 1;
-        bool loop = (_currState.wrapMode == WrapMode.Loop) ? true : false;
+        bool loop = _currState.wrapMode == WrapMode.Loop;
         if (player == 1)
         {
             leftFrames1 = numberOfFrames;
@@ -554,7 +550,7 @@ static internal class AnimationExtensions
 
 
 
-            _currState.normalizedTime += frames / (float)frameCount * step;
+            _currState.normalizedTime += frames / frameCount * step;
 
             if (_currState.normalizedTime > 1.0f)
             {
@@ -641,7 +637,7 @@ static internal class AnimationExtensions
 
     }
 
-    static public IEnumerator PlayContinue(this Animation animation, string clipName,float somTime, float numberOfFrames, float frameCount, bool speedUp, bool doubleSpeed, Action<bool> onComplete, int player) {
+    static public IEnumerator PlayContinue(this Animation animation, string clipName,float startFrame, float numberOfFrames, float frameCount, bool speedUp, bool doubleSpeed, Action<bool> onComplete, int player) {
 
         if (player == 1)
         {
@@ -664,7 +660,6 @@ static internal class AnimationExtensions
         }
 
         AnimationState _currState = animation[clipName];
-        float numFram = numberOfFrames;
 
         if (animation.IsPlaying(clipName))
         {
@@ -675,7 +670,7 @@ static internal class AnimationExtensions
         float frames = 1;
 
         int step = 1;
-        bool loop = (_currState.wrapMode == WrapMode.Loop) ? true : false;
+        bool loop = _currState.wrapMode == WrapMode.Loop;
         if (player == 1)
         {
             leftFrames1 = numberOfFrames;
@@ -694,11 +689,11 @@ static internal class AnimationExtensions
         }
 
 
-        _currState.normalizedTime = (somTime / (float)frameCount);
+        _currState.normalizedTime = startFrame / frameCount;
         animation[clipName].speed = 0f;
         animation.Play(clipName);
 
-        _currState.normalizedTime = (somTime / (float)frameCount);
+        _currState.normalizedTime = startFrame / frameCount;
 
         if (numberOfFrames < 0)
         {
@@ -768,7 +763,7 @@ static internal class AnimationExtensions
             }
 
 
-            _currState.normalizedTime += frames / (float)frameCount * step;
+            _currState.normalizedTime += frames / frameCount * step;
 
             if (_currState.normalizedTime > 1.0f)
             {
