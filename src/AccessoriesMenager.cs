@@ -80,7 +80,7 @@ public class AccessoriesMenager : MonoBehaviour {
     public bool zoomIN = false;
 
     Dictionary<string, Sprite> rhineStonesSprites;
-    Dictionary<string, Sprite> ribboneSprites;
+    Dictionary<string, Sprite> ribbonSprites;
 
     public GameObject rotationHolder;
 
@@ -122,13 +122,13 @@ public class AccessoriesMenager : MonoBehaviour {
             rhineStonesSprites.Add(res.name, res);
         }
 
-        ribboneSprites = new Dictionary<string, Sprite>();
+        ribbonSprites = new Dictionary<string, Sprite>();
 
         resources = Resources.LoadAll<Sprite>("Textures/Ribbons");
 
         foreach (Sprite res in resources)
         {
-            ribboneSprites.Add(res.name, res);
+            ribbonSprites.Add(res.name, res);
         }
 
         idOfAccessories = -1;
@@ -195,15 +195,15 @@ public class AccessoriesMenager : MonoBehaviour {
 
     public void MoveLeft(bool left)
     {
-        List<GameObject> accetories = new List<GameObject>(GlobalVariables.currentShoe.accessories.Keys);
+        List<GameObject> accessories = new List<GameObject>(GlobalVariables.currentShoe.accessories.Keys);
 
         if (GlobalVariables.currentShoe.accessories.Count > 0)
         {
             int i = 0;
         
-            foreach (GameObject accessories in accetories)
+            foreach (GameObject acc in accessories)
             {
-                if (accessories == lastSelectedAccess)
+                if (acc == lastSelectedAccess)
                 {
                     break;
                 }
@@ -217,20 +217,20 @@ public class AccessoriesMenager : MonoBehaviour {
 
                 if (i < 0)
                 {
-                    i = accetories.Count - 1;
+                    i = accessories.Count - 1;
                 }
             }
             else
             {
                 i++;
 
-                if (i > accetories.Count - 1)
+                if (i > accessories.Count - 1)
                 {
                     i = 0;
                 }
             }
 
-            lastSelectedAccess = accetories[i];
+            lastSelectedAccess = accessories[i];
 
             idOfAccessories = lastSelectedAccess.GetComponent<AccessoriesDescription>().idOfAccessoires;
             RefreshScrollHolder(lastSelectedAccess.GetComponent<AccessoriesDescription>().typeOfAccessories);
@@ -337,8 +337,6 @@ public class AccessoriesMenager : MonoBehaviour {
             Vector3 upBounds = boundsCenter;
             Vector3 downBounds = boundsCenter;
 
-            int lastWidthScaleOfAccessories = (int)(30 * lastSelectedAccess.transform.localScale.x);
-
             rightBounds.x = boundsCenter.x + boundsX;
             leftBounds.x = boundsCenter.x - boundsX;
             upBounds.y = boundsCenter.y + boundsY;
@@ -422,9 +420,6 @@ public class AccessoriesMenager : MonoBehaviour {
             {
                 if (acc == lastSelectedAccess)
                 {
-                    GameObject createdStuff = GameObject.Find("ShoeStandScene").transform.Find("RotationHolder").Find("Decorations").Find("Created").gameObject;
-                    GameObject gameOb = createdStuff.transform.Find(lastSelectedAccess.name).gameObject;
-
                     acc.transform.Rotate(new Vector3(0, 0, 1), difference * 360, Space.Self);
 
                     lastRotateSliderValue = rotateSlider.value;
@@ -445,9 +440,6 @@ public class AccessoriesMenager : MonoBehaviour {
             {
                 if (acc == lastSelectedAccess)
                 {
-                    GameObject createStuff = GameObject.Find("ShoeStandScene").transform.Find("RotationHolder").Find("Decorations").Find("Created").gameObject;
-                    GameObject gameOb = createStuff.transform.Find(lastSelectedAccess.name).gameObject;
-
                     Vector3 newscale = new Vector3(scaleSlider.value, scaleSlider.value, scaleSlider.value);
                     
                     acc.transform.localScale = newscale;
@@ -478,7 +470,7 @@ public class AccessoriesMenager : MonoBehaviour {
         modelFocus = focus;
     }
 
-    public void ResetPostionsOfCeneters()
+    public void ResetPositionsOfCenters()
     {
         startFocusModelPosition = center.transform.position;
         endFocusModelPosition = center.transform.position;
@@ -547,7 +539,7 @@ public class AccessoriesMenager : MonoBehaviour {
     {
         idOfAccessories = -1;
 
-        Image rhinestoneSelectedImage = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<Image>(); ;
+        Image rhinestoneSelectedImage = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<Image>();
         Image ribbonSelectedImage = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton2").Find("Selected").GetComponent<Image>();
 
         GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("StartImage").gameObject.SetActive(true);
@@ -757,16 +749,12 @@ public class AccessoriesMenager : MonoBehaviour {
             timer = 0;
         }
 
-        int intFOVStart = Mathf.CeilToInt(camera.fieldOfView);
-        int intFOVEnd = Mathf.CeilToInt(FOV);
-        intFOVStart = intFOVStart - 1;
-
         if(Mathf.Abs( camera.fieldOfView - FOV) > 0.1f)
         {
-            float trashFOV = camera.fieldOfView;
-            camera.fieldOfView = new Vector3(Mathf.Lerp(camera.fieldOfView, FOV, Time.deltaTime * 4), 0,0 ).x;
+            float previousFOV = camera.fieldOfView;
+            camera.fieldOfView = Mathf.Lerp(camera.fieldOfView, FOV, Time.deltaTime * 4);
 
-            if(trashFOV > camera.fieldOfView)
+            if(previousFOV > camera.fieldOfView)
             {
                 zoomIN = true;
             }
@@ -779,9 +767,6 @@ public class AccessoriesMenager : MonoBehaviour {
         }
         else
         {
-            float trashFOV = camera.fieldOfView;
-
-            zooming = false;
             zooming = false;
 
             if(zoomIN == true)
@@ -1230,8 +1215,6 @@ public class AccessoriesMenager : MonoBehaviour {
             currentAccessories.GetComponent<AccessoriesDescription>().name = currentAccessoriesDatabase.name;
             currentAccessories.GetComponent<AccessoriesDescription>().typeOfAccessories = typeOfAccessories;
 
-            List<GameObject> accesories = new List<GameObject>(GlobalVariables.currentShoe.accessories.Keys);
-
             if (typeOfAccessories == "ribbons")
             {
                 GlobalVariables.currentShoe.hasAccessoryMat = true;
@@ -1322,9 +1305,9 @@ public class AccessoriesMenager : MonoBehaviour {
 
                     Color fColor = Color.white;
 
-                    if (ribboneSprites.ContainsKey(acc.name))
+                    if (ribbonSprites.ContainsKey(acc.name))
                     {
-                        newAccessories.transform.Find("Access").GetComponent<Image>().sprite = ribboneSprites[acc.name];
+                        newAccessories.transform.Find("Access").GetComponent<Image>().sprite = ribbonSprites[acc.name];
                         newAccessories.transform.Find("Access").GetComponent<Image>().color = fColor;
                     }
 
@@ -1384,7 +1367,7 @@ public class AccessoriesMenager : MonoBehaviour {
                 {
                     a.Find("Selected").GetComponent<Image>().enabled = true;
 
-                    Image rhinestoneSelectedImage = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<Image>(); ;
+                    Image rhinestoneSelectedImage = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<Image>();
                     Image ribbonSelectedImage = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton2").Find("Selected").GetComponent<Image>();
 
                     if (a.name.Split('_')[0] == "RhineStones")
@@ -1619,8 +1602,6 @@ public class AccessoriesMenager : MonoBehaviour {
                     }
                     else
                     {
-                        fullName = "";
-
                         fullName = newFSole.objectName + GlobalVariables.currentShoe.heightOfHeels + s;
                     }
                 }
@@ -1655,8 +1636,6 @@ public class AccessoriesMenager : MonoBehaviour {
                     }
                     else
                     {
-                        fullName = "";
-
                         fullName = oldFSole.objectName + GlobalVariables.currentShoe.heightOfHeels + s;
                     }
                 }

@@ -48,7 +48,7 @@ public class ModelMenager : MonoBehaviour
 
     public void ResetCameraPosition()
     {
-        accessoriesMenagerScript.ResetPostionsOfCeneters();
+        accessoriesMenagerScript.ResetPositionsOfCenters();
         accessoriesMenagerScript.Zoom(false);
         accessoriesMenagerScript.SetModelFocus(false);
     }
