@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using System.Collections.Generic;
 using UnityEngine.UI;
 
 using ArabicSupport;
@@ -148,8 +147,6 @@ public class MaterialMenager : MonoBehaviour
         GlobalVariables.listOfColorCombinations.Add(new MaterialColorCombination(-7, new List<int> { -7, -7 }));
         GlobalVariables.listOfColorCombinations.Add(new MaterialColorCombination(-8, new List<int> { -8, -8 }));
         GlobalVariables.listOfColorCombinations.Add(new MaterialColorCombination(-9, new List<int> { -3, -8 }));
-
-        SubstanceCardsManager scrollHolder = GameObject.Find("SCROLLSUBSTANCE").transform.Find("ScrollHolder").GetComponent<SubstanceCardsManager>();
     }
 
     void LateUpdate()
@@ -316,9 +313,8 @@ public class MaterialMenager : MonoBehaviour
     public void SaveChangedMaterial()
     {
         String price = GameObject.Find("MatPrice").transform.Find("Text").GetComponent<Text>().text;
-        String priceColor = GameObject.Find("ColPrice").transform.Find("Text").GetComponent<Text>().text;
 
-        int priceInt, i;
+        int priceInt;
         if (price != string.Empty && System.Int32.TryParse(price, out priceInt))
         {
             SubstanceMaterial material = new SubstanceMaterial();
@@ -331,8 +327,6 @@ public class MaterialMenager : MonoBehaviour
 
 
 
-            String shader = matWin.shader.name;
-
             Color winSpecularCol = Color.white;
 
             if (matWin.HasProperty("_SpecColor"))
@@ -342,15 +336,15 @@ public class MaterialMenager : MonoBehaviour
                 MaterialColor colColor = new MaterialColor();
                 colColor.color = winSpecularCol;
                 colColor.id = id;
-                bool toAdd = false;
+                bool alreadyListed = false;
                 foreach (var item in GlobalVariables.listOfColors)
                 {
                     if (item.id == colColor.id)
                     {
-                        toAdd = true;
+                        alreadyListed = true;
                     }
                 }
-                if (!toAdd)
+                if (!alreadyListed)
                 {
                     GlobalVariables.listOfColors.Add(colColor);
                     Parser.SaveColorsXML("SavedColors");
@@ -392,7 +386,7 @@ public class MaterialMenager : MonoBehaviour
             GlobalVariables.listOfAllMaterials.Add(material);
             Parser.SaveMaterialXML("SavedMaterials");
             this.groupName = string.Empty;
-            UpdateMaterilasForPreview(material.idOfCombination);
+            UpdateMaterialsForPreview(material.idOfCombination);
             RefreshMaterialScrollHolder(material.groupName);
             Debug.Log("SAVED MATERIAL AND COLOR ID = " + material.id);
 
@@ -415,24 +409,24 @@ public class MaterialMenager : MonoBehaviour
             Debug.Log("AAAA");
 
             Material curMat;
-            MenuManager matMenager = GameObject.Find("UiCanvasMainMenu").GetComponent<MenuManager>();
-            curMat = ReturnMaterialWin(matMenager.typeOfShoe.ToString());
+            MenuManager menuManagerScript = GameObject.Find("UiCanvasMainMenu").GetComponent<MenuManager>();
+            curMat = ReturnMaterialWin(menuManagerScript.typeOfShoe.ToString());
             Color color1 = curMat.GetColor("_Color1");
             Color color2 = curMat.GetColor("_Color2");
 
             int id1 = GetMaxIdForColor(color1);
             MaterialColor maxColor = new MaterialColor(color1);
             maxColor.id = id1;
-            bool toAdd = false;
+            bool alreadyListed = false;
             foreach (var item in GlobalVariables.listOfColors)
             {
                 if (item.id == maxColor.id)
                 {
-                    toAdd = true;
+                    alreadyListed = true;
 
                 }
             }
-            if (!toAdd)
+            if (!alreadyListed)
             {
                 GlobalVariables.listOfColors.Add(maxColor);
             }
@@ -443,16 +437,16 @@ public class MaterialMenager : MonoBehaviour
                 int id2 = GetMaxIdForColor(color2);
                 MaterialColor maxColor2 = new MaterialColor(color2);
                 maxColor2.id = id2;
-                toAdd = false;
+                alreadyListed = false;
                 foreach (var item in GlobalVariables.listOfColors)
                 {
                     if (item.id == maxColor2.id)
                     {
-                        toAdd = true;
+                        alreadyListed = true;
 
                     }
                 }
-                if (!toAdd)
+                if (!alreadyListed)
                 {
                     GlobalVariables.listOfColors.Add(maxColor2);
                 }
@@ -472,16 +466,16 @@ public class MaterialMenager : MonoBehaviour
             tempMatCombin.id = maxIdForColCombin;
             tempMatCombin.price = priceColorInt;
 
-            bool add = false;
+            bool combinationListed = false;
             foreach (var item in GlobalVariables.listOfColorCombinations)
             {
                 if (item.id == tempMatCombin.id)
                 {
-                    add = true;
+                    combinationListed = true;
                 }
             }
 
-            if (!add)
+            if (!combinationListed)
             {
                 GlobalVariables.listOfColorCombinations.Add(tempMatCombin);
             }
@@ -511,11 +505,11 @@ public class MaterialMenager : MonoBehaviour
 
                 if (GlobalVariables.listOfColors[i].id == tempComb.colorCobinationIds[0])
                 {
-                    GlobalVariables.listOfColors[i].color = mat.GetColor("_Color1"); ;
+                    GlobalVariables.listOfColors[i].color = mat.GetColor("_Color1");
                 }
                 if (GlobalVariables.listOfColors[i].id == tempComb.colorCobinationIds[1])
                 {
-                    GlobalVariables.listOfColors[i].color = mat.GetColor("_Color1"); ;
+                    GlobalVariables.listOfColors[i].color = mat.GetColor("_Color1");
                 }
             }
         }
@@ -550,7 +544,7 @@ public class MaterialMenager : MonoBehaviour
 
                 if (meshRenderer != null)
                 {
-                    SetMaterialAllPlatforms(childGO.gameObject);
+                    SetMaterialAllPlatforms(childGO);
                 }
                 SetMaterialRec(childGO);
             }
@@ -598,12 +592,12 @@ public class MaterialMenager : MonoBehaviour
         return id;
     }
 
-    public int GetMaxIdForColorComb(MaterialColorCombination tmbComb)
+    public int GetMaxIdForColorComb(MaterialColorCombination colorComb)
     {
         int id = -1;
         foreach (var item in GlobalVariables.listOfColorCombinations)
         {
-            if ((tmbComb.colorCobinationIds[0] == item.colorCobinationIds[0]) && (tmbComb.colorCobinationIds[1] == item.colorCobinationIds[1]))
+            if ((colorComb.colorCobinationIds[0] == item.colorCobinationIds[0]) && (colorComb.colorCobinationIds[1] == item.colorCobinationIds[1]))
             {
                 id = item.id;
             }
@@ -761,8 +755,8 @@ public class MaterialMenager : MonoBehaviour
                         instance.SetActive(true);
                         instance.transform.SetParent(scrollHolderInner.transform);
                         instance.GetComponent<ScrollItem>().SetColor(item);
-                        instance.transform.Find("Id").GetChild(0).GetComponent<Text>().text = (item.id).ToString();
-                        instance.name = "DiffuseColor_" + (item.id).ToString();
+                        instance.transform.Find("Id").GetChild(0).GetComponent<Text>().text = item.id.ToString();
+                        instance.name = "DiffuseColor_" + item.id.ToString();
                         instance.transform.localScale = new Vector3(1, 1, 1);
                     }
                 }
@@ -775,8 +769,8 @@ public class MaterialMenager : MonoBehaviour
                         instance.SetActive(true);
                         instance.transform.SetParent(scrollHolderInner.transform);
                         instance.GetComponent<ScrollItem>().SetColor(item);
-                        instance.transform.Find("Id").GetChild(0).GetComponent<Text>().text = (item.id).ToString();
-                        instance.name = "DiffuseColor_" + (item.id).ToString();
+                        instance.transform.Find("Id").GetChild(0).GetComponent<Text>().text = item.id.ToString();
+                        instance.name = "DiffuseColor_" + item.id.ToString();
                         instance.transform.localScale = new Vector3(1, 1, 1);
 
                     }
@@ -833,21 +827,20 @@ public class MaterialMenager : MonoBehaviour
         }
     }
 
-    public void ActivateSCROLLSUBSTANCE(bool disabe)
-
+    public void ActivateSCROLLSUBSTANCE(bool activate)
     {
-        if (!disabe)
+        if (!activate)
         {
             this.groupName = string.Empty;
 
         }
-        avtivatedScrollHolder = disabe;
+        avtivatedScrollHolder = activate;
         GameObject canvasSubstance = GameObject.Find("SCROLLSUBSTANCE");
         GameObject scrollHolder = canvasSubstance.transform.Find("ScrollHolder").gameObject;
         foreach (Transform child in scrollHolder.transform)
         {
 
-            child.gameObject.SetActive(disabe);
+            child.gameObject.SetActive(activate);
             if (child.name != "COLLIDER")
             {
                 child.GetChild(0).Find("Price").gameObject.SetActive(false);
@@ -862,7 +855,7 @@ public class MaterialMenager : MonoBehaviour
         {
             accessoriesMenagerScript.idOfAccessories = -1;
             accessoriesMenagerScript.playedTutorial = false;
-            SubstanceMaterial mat = new SubstanceMaterial();
+            SubstanceMaterial mat;
             if (GlobalVariables.currentShoe != null)
             {
                 GlobalVariables.currentShoe.refToOriginalModels.Clear();
@@ -924,8 +917,7 @@ public class MaterialMenager : MonoBehaviour
 
             if (GlobalVariables.currentShoe != null)
             {
-                SubstanceMaterial mat = new SubstanceMaterial();
-                mat = GlobalVariables.listOfMaterialsForMetal[0];
+                SubstanceMaterial mat = GlobalVariables.listOfMaterialsForMetal[0];
                 mat.idOfCombination = -5;
                 mat.materialName = "Metal";
 
@@ -1044,9 +1036,8 @@ public class MaterialMenager : MonoBehaviour
         SelectColorInScrollHolder(typeOfMaterial);
     }
 
-    public void UpdateMaterilasForPreview(int colorComb)
+    public void UpdateMaterialsForPreview(int colorComb)
     {
-        SubstanceCardsManager scrollHolder = GameObject.Find("SCROLLSUBSTANCE").transform.Find("ScrollHolder").GetComponent<SubstanceCardsManager>();
         String prevGroupName = groupName;
         groupName = string.Empty;
         RefreshMaterialScrollHolder(prevGroupName);
