@@ -67,7 +67,7 @@ public class AccessoriesMenager : MonoBehaviour {
     public int zoomINAccessory = 7;
     public int zoomOUTAccessory = 28;
 
-    string previusType;
+    string previousType;
     bool modelFocus = false;
 
     Quaternion endRotation;
@@ -162,7 +162,7 @@ public class AccessoriesMenager : MonoBehaviour {
         centarOfFrontShoe = centers.transform.Find("CentarOfFrontShoe").gameObject;
         centarOfFrontSole = centers.transform.Find("CentarOfFrontSole").gameObject;
 
-        previusType = string.Empty;
+        previousType = string.Empty;
 
         camera.transform.LookAt(center.transform.position);
 
@@ -479,16 +479,16 @@ public class AccessoriesMenager : MonoBehaviour {
     //set the postion where the camera should focus on at the start of the animation
     public void SetFocus(string nameOfPart)
     {
-        if (previusType == string.Empty)
+        if (previousType == string.Empty)
         {
             startFocusAccesPosition = endFocusModelPosition;
             startFocusModelPosition = center.transform.position;
         }
         else
         {
-            if (nameOfPart != previusType)
+            if (nameOfPart != previousType)
             {
-                switch (previusType)
+                switch (previousType)
                 {
                     case "backShoes":
                         startFocusModelPosition = centarOfBackShoe.transform.position;
@@ -522,7 +522,7 @@ public class AccessoriesMenager : MonoBehaviour {
                 break;
         }
 
-        previusType = nameOfPart;
+        previousType = nameOfPart;
 
         if (!zoomed && !zooming)
         {
@@ -878,7 +878,7 @@ public class AccessoriesMenager : MonoBehaviour {
 
             SetFocus(modelMenagerScript.partOfShoe);
         }
-        else if((!zoomIN && zooming) || (GlobalVariables.currentShoe.typeOfShoes == "boots" && previusType == "frontShoes"))
+        else if((!zoomIN && zooming) || (GlobalVariables.currentShoe.typeOfShoes == "boots" && previousType == "frontShoes"))
         {
             startFocusModelPosition = Vector3.Lerp(startFocusModelPosition, center.transform.position, Time.deltaTime * 4);
             camera.transform.LookAt(startFocusModelPosition);

@@ -43,7 +43,7 @@ public class MenuManager : MonoBehaviour
     /// <summary>
     /// Maps a build-step menu name to the menu that Back returns to; filled once in Awake.
     /// </summary>
-    public Dictionary<string, Menu> previusMenu;
+    public Dictionary<string, Menu> previousMenu;
     public GameObject priceFacebook;
 
     private MaterialMenager materialMenagerScript = null;
@@ -101,17 +101,17 @@ public class MenuManager : MonoBehaviour
                 disabledObjects[i].SetActive(false);
             }
         }
-        previusMenu = new Dictionary<string, Menu>();
-        Transform panelConvasTransform = GameObject.Find("UiCanvasMainMenu").transform;
-        previusMenu.Add("BuildMode1", panelConvasTransform.Find("MainMenu").GetComponent<Menu>());
-        previusMenu.Add("Load", panelConvasTransform.Find("MainMenu").GetComponent<Menu>());
-        previusMenu.Add("BuildMode1.5", panelConvasTransform.Find("BuildMode1").GetComponent<Menu>());
-        previusMenu.Add("BuildMode2", panelConvasTransform.Find("BuildMode1.5").GetComponent<Menu>());
+        previousMenu = new Dictionary<string, Menu>();
+        Transform panelCanvasTransform = GameObject.Find("UiCanvasMainMenu").transform;
+        previousMenu.Add("BuildMode1", panelCanvasTransform.Find("MainMenu").GetComponent<Menu>());
+        previousMenu.Add("Load", panelCanvasTransform.Find("MainMenu").GetComponent<Menu>());
+        previousMenu.Add("BuildMode1.5", panelCanvasTransform.Find("BuildMode1").GetComponent<Menu>());
+        previousMenu.Add("BuildMode2", panelCanvasTransform.Find("BuildMode1.5").GetComponent<Menu>());
         // BuildMode3 goes back to BuildMode3.5 and BuildMode3.5 back to BuildMode2, so 3.5 sits
         // between 2 and 3 in the step order.
-        previusMenu.Add("BuildMode3", panelConvasTransform.Find("BuildMode3.5").GetComponent<Menu>());
-        previusMenu.Add("BuildMode3.5", panelConvasTransform.Find("BuildMode2").GetComponent<Menu>());
-        previusMenu.Add("BuildMode4", panelConvasTransform.Find("BuildMode3").GetComponent<Menu>());  
+        previousMenu.Add("BuildMode3", panelCanvasTransform.Find("BuildMode3.5").GetComponent<Menu>());
+        previousMenu.Add("BuildMode3.5", panelCanvasTransform.Find("BuildMode2").GetComponent<Menu>());
+        previousMenu.Add("BuildMode4", panelCanvasTransform.Find("BuildMode3").GetComponent<Menu>());  
     }
  
     void Start()
@@ -279,8 +279,8 @@ public class MenuManager : MonoBehaviour
 
         // The Accessory button lives in HolderColorButtons1 and the Metal button in
         // HolderColorButtons2, matching the split in SetColorsToButtons.
-        GameObject acceButton = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3").Find("HolderColorButtons1").Find("AccessoryButton").gameObject;
-        acceButton.SetActive(showAccessory);
+        GameObject accessoryButton = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3").Find("HolderColorButtons1").Find("AccessoryButton").gameObject;
+        accessoryButton.SetActive(showAccessory);
 
         GameObject metalButton = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3").Find("HolderColorButtons2").Find("MetalButton").gameObject;
         metalButton.SetActive(showMetal);
@@ -453,7 +453,7 @@ public class MenuManager : MonoBehaviour
                 CurrentMenu.IsOpen = false;
             }
             // Opening MainMenu raises the background and empties the history.
-            if (menu != null && menu.name == "MainMenu")
+            if (menu.name == "MainMenu")
             {
                 backgroundAnimator.SetBool("IsOpen", true);
                 menuHistory.Clear();
@@ -509,18 +509,18 @@ public class MenuManager : MonoBehaviour
     public void BackToLastMenu()
     {
         string currentMenuName = CurrentMenu.name;
-        Menu menuToBack = new Menu();
-        List<string> keys = new List<string>(previusMenu.Keys);
-        bool hasLastMenu = false;
+        Menu menuToBack = null;
+        List<string> keys = new List<string>(previousMenu.Keys);
+        bool hasPreviousMenu = false;
         foreach (string key in keys)
         {
             if (key == currentMenuName)
             {
-                hasLastMenu = true;
-                menuToBack = previusMenu[key];
+                hasPreviousMenu = true;
+                menuToBack = previousMenu[key];
             }
         }
-        if (hasLastMenu)
+        if (hasPreviousMenu)
         {
             ShowMenu(menuToBack);
         }
