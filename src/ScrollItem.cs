@@ -28,8 +28,6 @@ public class ScrollItem : MonoBehaviour {
 
     public int ID;
 
-    private float tmpZoom;
-
 	// Use this for initialization
 	public void Awake () {
 		isRotatedColors = false;
@@ -50,22 +48,22 @@ public class ScrollItem : MonoBehaviour {
 		currentColorCobination = colorComb;
 
 		if (colorComb.price == 0 || SaveMenager.purchasedColors.Contains (colorComb.id) || GlobalVariables.unlockAll) {
-			base.gameObject.transform.Find ("colors").Find ("Group").Find ("Switch").gameObject.SetActive (true);
-			base.gameObject.transform.Find ("Price").gameObject.SetActive (false);
-			base.gameObject.transform.Find ("PriceIOS").gameObject.SetActive (false);
+			transform.Find ("colors").Find ("Group").Find ("Switch").gameObject.SetActive (true);
+			transform.Find ("Price").gameObject.SetActive (false);
+			transform.Find ("PriceIOS").gameObject.SetActive (false);
 		} else {
-			base.gameObject.transform.Find ("colors").Find ("Group").Find ("Switch").gameObject.SetActive (false);
-			base.gameObject.transform.Find ("Price").gameObject.SetActive (true);
-			base.gameObject.transform.Find ("PriceIOS").gameObject.SetActive (false);
-			Text txtPrice = base.gameObject.transform.Find ("Price").Find ("Text").GetComponent<Text> ();
+			transform.Find ("colors").Find ("Group").Find ("Switch").gameObject.SetActive (false);
+			transform.Find ("Price").gameObject.SetActive (true);
+			transform.Find ("PriceIOS").gameObject.SetActive (false);
+			Text txtPrice = transform.Find ("Price").Find ("Text").GetComponent<Text> ();
 			txtPrice.text = colorComb.price.ToString ();
 		}
 		if (colorComb.colorCobinationIds [0] == colorComb.colorCobinationIds [1]) {
-			base.gameObject.transform.Find ("colors").Find ("Group").Find ("Switch").gameObject.SetActive (false);
+			transform.Find ("colors").Find ("Group").Find ("Switch").gameObject.SetActive (false);
 		}
 
-		Image c1 = base.gameObject.transform.Find ("colors").Find ("Group").Find ("Rotation").Find ("Color_1").GetComponent<Image> ();   
-		Image c2 = base.gameObject.transform.Find ("colors").Find ("Group").Find ("Rotation").Find ("Color_2").GetComponent<Image> ();   
+		Image c1 = transform.Find ("colors").Find ("Group").Find ("Rotation").Find ("Color_1").GetComponent<Image> ();   
+		Image c2 = transform.Find ("colors").Find ("Group").Find ("Rotation").Find ("Color_2").GetComponent<Image> ();   
 		List<int> cCombination = new List<int> ();
 		foreach (int id in colorComb.colorCobinationIds) {
 			cCombination.Add (id);
@@ -87,12 +85,12 @@ public class ScrollItem : MonoBehaviour {
 	{
 		currentAccessories = aces;
 		if (aces.price == 0 || SaveMenager.purchasedAccessories.Contains (aces.id) || GlobalVariables.unlockAll) {
-			base.gameObject.transform.Find ("Price").gameObject.SetActive (false);
-			base.gameObject.transform.Find ("PriceIOS").gameObject.SetActive (false);
+			transform.Find ("Price").gameObject.SetActive (false);
+			transform.Find ("PriceIOS").gameObject.SetActive (false);
 		} else {
-			base.gameObject.transform.Find ("Price").gameObject.SetActive (true);
-			base.gameObject.transform.Find ("PriceIOS").gameObject.SetActive (false);
-			Text txtPrice = base.gameObject.transform.Find ("Price").Find ("Text").GetComponent<Text> ();
+			transform.Find ("Price").gameObject.SetActive (true);
+			transform.Find ("PriceIOS").gameObject.SetActive (false);
+			Text txtPrice = transform.Find ("Price").Find ("Text").GetComponent<Text> ();
 			txtPrice.text = aces.price.ToString ();
 		}
 	}
@@ -140,25 +138,15 @@ public class ScrollItem : MonoBehaviour {
 			gameObject.name = "Button_" + part.id.ToString();
 			if (part.price == 0 || SaveMenager.purchasedModels.Contains(part.id) || GlobalVariables.unlockAll)
             {
-				base.gameObject.transform.Find ("Price").gameObject.SetActive (false);
-				base.gameObject.transform.Find ("PriceIOS").gameObject.SetActive (false);
+				transform.Find ("Price").gameObject.SetActive (false);
+				transform.Find ("PriceIOS").gameObject.SetActive (false);
 			}
             else
             {
-					Text txtPrice = base.gameObject.transform.Find ("Price").Find ("Text").GetComponent<Text> ();
+					Text txtPrice = transform.Find ("Price").Find ("Text").GetComponent<Text> ();
 					txtPrice.text = part.price.ToString ();
-					base.gameObject.transform.Find ("PriceIOS").gameObject.SetActive (false);
+					transform.Find ("PriceIOS").gameObject.SetActive (false);
 			}
-            string str2 = string.Empty;
-            str2 = str2 + part.objectName + ": ";
-            foreach (string str3 in part.listPart)
-            {
-                str2 = str2 + str3;
-                if (part.listPart.IndexOf(str3) != part.listPart.Count - 1)
-                {
-                    str2 = str2 + ", ";
-                }
-            }
         }
         else
         {
@@ -169,7 +157,6 @@ public class ScrollItem : MonoBehaviour {
 		//promeni teksturu na selekcionisanom
 		if (t != null)
         {
-			Sprite sprite = new Sprite();
 			Image im = null;
 			int offsetX = 0;
 			if (part != null)  //f-ja se poziva iz AssetLoadera
@@ -181,7 +168,7 @@ public class ScrollItem : MonoBehaviour {
 				offsetX = (t.width - t.height) / 2;
 				im = transform.Find("Panel").Find("Panel1").Find("ScreenShot").Find("Image").GetComponent<Image>();
 			}
-			sprite = Sprite.Create(t, new Rect(offsetX, 0, t.height, t.height), new Vector2(0, 0));
+			Sprite sprite = Sprite.Create(t, new Rect(offsetX, 0, t.height, t.height), new Vector2(0, 0));
 			im.sprite = sprite;
         }
 
@@ -219,7 +206,6 @@ public class ScrollItem : MonoBehaviour {
 	public void SetMaterial(SubstanceMaterial mat)
 	{
 		currentMaterial = mat;
-		Image img = gameObject.GetComponent<Image>();
 	}
 	public void onClickLoad()
 	{
@@ -303,13 +289,13 @@ public class ScrollItem : MonoBehaviour {
 
 	public void onAccessoriesClick()
     {
-			if (base.gameObject.transform.Find("Price").gameObject.activeSelf || base.gameObject.transform.Find("PriceIOS").gameObject.activeSelf ) {
-				foreach (Transform t in base.transform.parent.transform) { 
+			if (transform.Find("Price").gameObject.activeSelf || transform.Find("PriceIOS").gameObject.activeSelf ) {
+				foreach (Transform t in transform.parent) { 
 					if (!t.name.Contains ("NATIVE")) {
-						t.transform.Find ("Buy").gameObject.SetActive (false);
+						t.Find ("Buy").gameObject.SetActive (false);
 					}
 				}
-				base.gameObject.transform.Find ("Buy").gameObject.SetActive (true);
+				transform.Find ("Buy").gameObject.SetActive (true);
 			}
 			else {
 				if (currentAccessories != null && accessoriesMenagerScript.idOfAccessories != currentAccessories.id) { 
@@ -322,50 +308,43 @@ public class ScrollItem : MonoBehaviour {
 	{
 		int currentId = -1;
 		int currentPrice = 0;
-		string propName = string.Empty;
 		switch (whatToSave) {
 			case "col":
 				currentId = currentColorCobination.id;
 				currentPrice = currentColorCobination.price;
-				propName = "colors";
 				materialMenagerScript.refresh = true;
 				break;
 			case "acc":
 				currentId = currentAccessories.id;
 				currentPrice = currentAccessories.price;
-				propName = "accessories";
 				break;
 			case "mod":
 				if(currentBackShoe != null)
 				{
 					currentId = currentBackShoe.id;
 					currentPrice = currentBackShoe.price;
-					propName = "backShoe";
 				}
 				if(currentBackSole != null)
 				{
 					currentId = currentBackSole.id;
 					currentPrice = currentBackSole.price;
-					propName = "backSole";
 				}
 				if(currentFrontShoe != null)
 				{
 					currentId = currentFrontShoe.id;
 					currentPrice = currentFrontShoe.price;
-					propName = "frontShoe";
 				}
 				if(currentFrontSole != null)
 				{
 					currentId = currentFrontSole.id;
 					currentPrice = currentFrontSole.price;
-					propName = "frontSole";
 				}
 				break;
 		}
 		if(SaveMenager.BuyItem (currentId, currentPrice, whatToSave))
 		{
-			base.transform.Find ("Buy").gameObject.SetActive(false);
-			base.transform.Find ("Price").gameObject.SetActive(false);
+			transform.Find ("Buy").gameObject.SetActive(false);
+			transform.Find ("Price").gameObject.SetActive(false);
 			switch (whatToSave) {
 				case "col":
 					if (currentColorCobination.colorCobinationIds [0] != currentColorCobination.colorCobinationIds [1]) {
@@ -388,22 +367,22 @@ public class ScrollItem : MonoBehaviour {
 
 	public void onClick()
     {
-		foreach (Transform t in base.transform.parent.transform) { 
+		foreach (Transform t in transform.parent) { 
 			if (!t.name.Contains ("NATIVE")) {
-				t.transform.Find ("Selected").GetComponent<Image> ().enabled = false;
+				t.Find ("Selected").GetComponent<Image> ().enabled = false;
 			}
 		}
-		if (base.gameObject.transform.Find("Price").gameObject.activeSelf || base.gameObject.transform.Find("PriceIOS").gameObject.activeSelf ) {
-			foreach (Transform t in base.transform.parent.transform) { 
+		if (transform.Find("Price").gameObject.activeSelf || transform.Find("PriceIOS").gameObject.activeSelf ) {
+			foreach (Transform t in transform.parent) { 
 				if (!t.name.Contains ("NATIVE")) {
-					t.transform.Find ("Buy").gameObject.SetActive (false);
+					t.Find ("Buy").gameObject.SetActive (false);
 				}
 			}
-			base.gameObject.transform.Find ("Buy").gameObject.SetActive (true);
+			transform.Find ("Buy").gameObject.SetActive (true);
 		}
 		else 
 		{
-			Image image = base.gameObject.transform.Find ("Selected").GetComponent<Image> ();
+			Image image = transform.Find ("Selected").GetComponent<Image> ();
 			image.enabled = true;
 			if (currentBackShoe != null && currentBackShoe != GlobalVariables.currentShoe.backShoe) {
 				modelMenagerScript.SetBackShoeOnModel (currentBackShoe);
@@ -432,26 +411,26 @@ public class ScrollItem : MonoBehaviour {
 	public void RotateColors()
 	{
 		if (isRotatedColors) {
-			base.gameObject.transform.Find ("colors").Find ("Group").Find ("Rotation").GetComponent<Animation> ().Play ("RotateColors180-360");
-			base.gameObject.transform.Find ("colors").Find ("Group").Find ("Switch").Find ("Image").GetComponent<Animation> ().Play ("RotateColors180-360");
+			transform.Find ("colors").Find ("Group").Find ("Rotation").GetComponent<Animation> ().Play ("RotateColors180-360");
+			transform.Find ("colors").Find ("Group").Find ("Switch").Find ("Image").GetComponent<Animation> ().Play ("RotateColors180-360");
 			isRotatedColors = false;
 		} else {
-			base.gameObject.transform.Find ("colors").Find ("Group").Find ("Rotation").GetComponent<Animation> ().Play ("RotateColors0-180");
-			base.gameObject.transform.Find ("colors").Find ("Group").Find ("Switch").Find ("Image").GetComponent<Animation> ().Play ("RotateColors0-180");
+			transform.Find ("colors").Find ("Group").Find ("Rotation").GetComponent<Animation> ().Play ("RotateColors0-180");
+			transform.Find ("colors").Find ("Group").Find ("Switch").Find ("Image").GetComponent<Animation> ().Play ("RotateColors0-180");
 			isRotatedColors = true;
 		}
 	}
 	public void onColorClick()
 	{
-		if (base.gameObject.transform.Find ("Price").gameObject.activeSelf || base.gameObject.transform.Find ("PriceIOS").gameObject.activeSelf) {
-			foreach (Transform t in base.transform.parent.transform) { 
+		if (transform.Find ("Price").gameObject.activeSelf || transform.Find ("PriceIOS").gameObject.activeSelf) {
+			foreach (Transform t in transform.parent) { 
 
 				if (t.name != "ColorButton" && !t.name.Contains ("NATIVE")) {
 
-					t.transform.Find ("Buy").gameObject.SetActive (false);
+					t.Find ("Buy").gameObject.SetActive (false);
 				}
 			}
-			base.gameObject.transform.Find ("Buy").gameObject.SetActive (true);
+			transform.Find ("Buy").gameObject.SetActive (true);
 		} else {
 			materialMenagerScript.ChangeColor (currentColorCobination);
 		}
@@ -461,7 +440,7 @@ public class ScrollItem : MonoBehaviour {
 		if (saveItem.indexName < 0) {      //za default model
 			PlayerPrefs.SetString (saveItem.userName + "_" + saveItem.indexName, "deleted");
 			GlobalVariables.listSaveItem.Remove (saveItem);
-			Destroy (base.gameObject);
+			Destroy (gameObject);
 		} else {
 			string path = Path.Combine (Parser.GetDataPath (), "SAVED_DESIGNS/" + saveItem.userName + "_" + saveItem.indexName.ToString () + ".xml");   //path to xml file to delete
 			Debug.Log (path);
