@@ -16,14 +16,13 @@ public class SubstanceCard : MonoBehaviour {
 
 	public int myCurrentCardNum = -1;
 
-	private SubstanceCardsManager substanceCardsManagerSript;
+	private SubstanceCardsManager substanceCardsManagerScript;
 
 	public int MyCurrentCardNum{
 		get { 
 			return this.myCurrentCardNum; 
 		}
 		set {
-			int old = this.myCurrentCardNum;
 			this.myCurrentCardNum = value;
 
 			if (materialMenagerScript == null)
@@ -48,13 +47,13 @@ public class SubstanceCard : MonoBehaviour {
 			}
 
 			if (myCurrentCardNum < 0) {
-				substanceCardsManagerSript.startStop = true;
+				substanceCardsManagerScript.startStop = true;
 				num = c - (Mathf.Abs (myCurrentCardNum)) % c;
 			}
             
 			if (myCurrentCardNum > 0 && c > 0) {
 				if (myCurrentCardNum >= c) {
-					substanceCardsManagerSript.endStop = true;
+					substanceCardsManagerScript.endStop = true;
 				}
 				num = (Mathf.Abs (myCurrentCardNum)) % c;
 
@@ -101,7 +100,7 @@ public class SubstanceCard : MonoBehaviour {
 
 	void Awake()
 	{
-		substanceCardsManagerSript = this.gameObject.transform.parent.GetComponent<SubstanceCardsManager>();
+		substanceCardsManagerScript = this.gameObject.transform.parent.GetComponent<SubstanceCardsManager>();
 		SetSubstance();
 	}
 	void Start()
@@ -116,7 +115,6 @@ public class SubstanceCard : MonoBehaviour {
 	}
     public void SetSubstance( )
     {
-		this.loadItem = null;
 		Transform thumb = transform.Find ("ThumbTexture");
 		this.loadItem = thumb.GetComponent<SubstanceItem>();
     }
@@ -124,12 +122,12 @@ public class SubstanceCard : MonoBehaviour {
 	{
 		if (this.loadItem == null)
 			SetSubstance ();
-		loadItem.GetComponent<SubstanceItem> ().StartCoroutine("SetLanguage");
+		loadItem.StartCoroutine("SetLanguage");
 	}
 	public void SetStartNum(float wait)
 	{
 		this.myCurrentCardNum = -1;
-		string[] s = this.gameObject.name.Split ("_"[0]);
+		string[] s = this.gameObject.name.Split ('_');
 		MyCurrentCardNum = int.Parse(s[1]);
 	}
 }

@@ -124,7 +124,7 @@ public class SubstanceCardsManager : MonoBehaviour
 
     void LateUpdate()
     {
-        aspectRatio = (float)Screen.width / (float)Screen.height;
+        aspectRatio = (float)Screen.width / Screen.height;
 
         // Scale is reapplied only when sizeOfSlider changes, so a screen resize alone does not
         // rescale; 1920x1080 with 0.55 gives about 0.978 on every axis.
@@ -180,7 +180,7 @@ public class SubstanceCardsManager : MonoBehaviour
             // same card.
             if (isScrollMode == false && hit == clickedOn && clickedOn.name == "ThumbTexture")
             {
-                clickedOn.GetComponent<SubstanceItem>().ClikOnMe();
+                clickedOn.GetComponent<SubstanceItem>().ClickOnMe();
             }
 
 
@@ -262,13 +262,13 @@ public class SubstanceCardsManager : MonoBehaviour
 
     public void CreateMaterialsForPreview(int colorComb)
     {
-        StartCoroutine(CreateMaterialsForPreviewCorutine(colorComb));
+        StartCoroutine(CreateMaterialsForPreviewCoroutine(colorComb));
     }
     /// <summary>
     /// Walks every material once; the gate pauses it between batches, and each built material
     /// yields one frame, so the UI stays responsive.
     /// </summary>
-    IEnumerator CreateMaterialsForPreviewCorutine(int colorComb)
+    IEnumerator CreateMaterialsForPreviewCoroutine(int colorComb)
     {
         // Counts materials built in the current batch.
         int i = 0;
@@ -351,8 +351,6 @@ public class SubstanceCardsManager : MonoBehaviour
     {
         if (tex2D != null)
         {
-
-            Camera camera = GameObject.Find("SceneCamera").GetComponent<Camera>();
 
             Debug.Log("NUM OF W" + tex2D.width);
             Debug.Log("NUM OF H" + tex2D.height);
@@ -456,7 +454,7 @@ public class SubstanceCardsManager : MonoBehaviour
     {
         // Spacing of one sixth of the loop: CARD_k sits at k/6, so CARD_3 starts at 0.5, and speed
         // 0 keeps each animation frozen where it is placed.
-        float i = (float)1 / 6;
+        float i = 1f / 6;
         transform.Find("CARD_0").Find("ThumbTexture").GetComponent<Animation>()[animationName].normalizedTime = 0;
         transform.Find("CARD_0").Find("ThumbTexture").GetComponent<Animation>()[animationName].speed = 0;
         transform.Find("CARD_0").Find("ThumbTexture").GetComponent<Animation>().Play(animationName);

@@ -1,7 +1,7 @@
 /*
  * Backs one card's material thumbnail: it shows a material's preview textures, price badge and
  * selection marker, and handles taps. SetSaveItem binds a material by id and sets up the badge.
- * ClikOnMe applies the material when it is free, owned or unlocked; otherwise the first tap opens
+ * ClickOnMe applies the material when it is free, owned or unlocked; otherwise the first tap opens
  * the buy badge and the second tries the purchase, then the click is repeated to apply the
  * material, and finally the selection markers on all sibling cards are refreshed.
  */
@@ -12,7 +12,6 @@ using System;
 
 public class SubstanceItem : MonoBehaviour
 {
-    ProceduralMaterial currentProcedularMaterial;
     public SubstanceMaterial currentSubstanceMaterial;
     MaterialMenager materialMenagerScript;
     SubstanceCardsManager substanceCardsManagerScript;
@@ -38,7 +37,7 @@ public class SubstanceItem : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    public void ClikOnMe()
+    public void ClickOnMe()
     {
         audioMenagerScript.PlayAudioClip("Button");
         Debug.Log(gameObject.name);
@@ -69,30 +68,26 @@ public class SubstanceItem : MonoBehaviour
 			transform.Find("Price").gameObject.SetActive(false);
             SaveMenager.purchasedMaterials.Add(currentSubstanceMaterial.id);
 
-            string groupname = GlobalVariables.currentShoe.ReturnMaterial(GlobalVariables.currentShoe.currentMaterialName).groupName;
-
-
-
             // Now that the id is recorded as purchased, this call takes the first branch and
             // applies the material.
-            ClikOnMe();
+            ClickOnMe();
         }
 
 
         // Marks, through each card's first ThumbTexture child, the card whose material matches the
         // shoe's current part material.
-        foreach (Transform parent in gameObject.transform.parent.parent)
+        foreach (Transform card in transform.parent.parent)
         {
-            if (parent.name != "COLLIDER")
+            if (card.name != "COLLIDER")
             {
-                SubstanceItem tmp = parent.Find("ThumbTexture").gameObject.GetComponent<SubstanceItem>();
-                if (tmp.currentSubstanceMaterial.id == GlobalVariables.currentShoe.ReturnMaterial(GlobalVariables.currentShoe.currentMaterialName).id)
+                SubstanceItem cardItem = card.Find("ThumbTexture").gameObject.GetComponent<SubstanceItem>();
+                if (cardItem.currentSubstanceMaterial.id == GlobalVariables.currentShoe.ReturnMaterial(GlobalVariables.currentShoe.currentMaterialName).id)
                 {
-                    parent.Find("ThumbTexture").GetChild(0).gameObject.GetComponent<MeshRenderer>().enabled = true;
+                    card.Find("ThumbTexture").GetChild(0).gameObject.GetComponent<MeshRenderer>().enabled = true;
                 }
                 else
                 {
-                    parent.Find("ThumbTexture").GetChild(0).gameObject.GetComponent<MeshRenderer>().enabled = false;
+                    card.Find("ThumbTexture").GetChild(0).gameObject.GetComponent<MeshRenderer>().enabled = false;
                 }
             }
         }
