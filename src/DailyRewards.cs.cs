@@ -8,7 +8,7 @@ public class DailyRewards : MonoBehaviour {
     int[] arrWinCoins = { 80, 120, 160, 200, 500 };
 
     
-    public void ShowDailyRewards(DateTime notyfDate)
+    public void ShowDailyRewards(DateTime notifyDate)
     {
         int currentReward = 1;
         if (PlayerPrefs.HasKey("dailyRewadsLevel"))
@@ -22,8 +22,8 @@ public class DailyRewards : MonoBehaviour {
 
         DateTime lastDate = DateTime.Parse(GlobalVariables.serverDateTime);
 
-        notyfDate = notyfDate.AddSeconds(GlobalVariables.durationMultiPlicator);
-        if (lastDate.CompareTo(notyfDate) == 1)
+        notifyDate = notifyDate.AddSeconds(GlobalVariables.durationMultiPlicator);
+        if (lastDate.CompareTo(notifyDate) == 1)
         {
             currentReward = 1;
         }
@@ -31,7 +31,7 @@ public class DailyRewards : MonoBehaviour {
         PlayerPrefs.SetInt("dailyRewadsLevel", currentReward);
         PlayerPrefs.Save();
 
-        StartCoroutine(UpadateDailyRewards());
+        StartCoroutine(UpdateDailyRewards());
         
     }
 
@@ -52,7 +52,7 @@ public class DailyRewards : MonoBehaviour {
         PlayerPrefs.SetString("lastDailyRewards", GlobalVariables.serverDateTime);
     }
  
-    IEnumerator UpadateDailyRewards()
+    IEnumerator UpdateDailyRewards()
     {
    
         bool stopDailyAwards = true;

@@ -15,7 +15,7 @@ public class FacebookManager : MonoBehaviour
 	static int nagrada = 0;
 	public static string lokacijaProvere = "Shop";
 	static bool isLogin = false;
-	private LanguageManager languageManagerSrpit;
+	private LanguageManager languageManagerScript;
 	public string shareTo = null;
 	public GameObject priceFacebook;
 	List<string> permissions;
@@ -66,7 +66,7 @@ public class FacebookManager : MonoBehaviour
 		if (!PlayerPrefs.HasKey ("FacebookLogin")) {
 			PlayerPrefs.SetInt ("FacebookLogin", 1);
 		}
-		languageManagerSrpit = this.gameObject.GetComponent<LanguageManager>();
+		languageManagerScript = this.gameObject.GetComponent<LanguageManager>();
 		SetLoginButtonText ();
 	}
 	private bool callLogin = false;
@@ -154,7 +154,7 @@ public class FacebookManager : MonoBehaviour
 	public void UserLogin() 
 	{
 		isLogin = true;
-		if (languageManagerSrpit.logInObj.text == languageManagerSrpit.logIn) {
+		if (languageManagerScript.logInObj.text == languageManagerScript.logIn) {
 			FacebookLogin();
 		} else {
 			UserLogOut();

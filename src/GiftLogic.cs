@@ -18,9 +18,9 @@ public class GiftLogic : MonoBehaviour
 		if (PlayerPrefs.HasKey ("FacebookLoged") && bool.Parse (PlayerPrefs.GetString ("FacebookLoged")) 
 			&& PlayerPrefs.HasKey ("visitedPage") && PlayerPrefs.HasKey (GlobalVariables.arrDownloadInstall [GlobalVariables.arrDownloadInstall.Length - 1])) {
 			
-			MenuManager menuMangerScript = GameObject.Find ("UiCanvasMainMenu").GetComponent<MenuManager> ();
-			if (menuMangerScript.CurrentMenu.name == "InAppAndroid") {
-				menuMangerScript.BackToLastMenu ();
+			MenuManager menuMenagerScript = GameObject.Find ("UiCanvasMainMenu").GetComponent<MenuManager> ();
+			if (menuMenagerScript.CurrentMenu.name == "InAppAndroid") {
+				menuMenagerScript.BackToLastMenu ();
 			}
 			
 			GameObject.Find ("HolderMoneyAndroid").transform.Find ("Button").gameObject.SetActive(false);
@@ -55,13 +55,9 @@ public class GiftLogic : MonoBehaviour
 
 	IEnumerator GetServerTime(string mode)
 	{
-		string filePath = GlobalVariables.serverTimePath;
-		
 		yield return null;
 		
-		string result=string.Empty;
-		
-		result = System.DateTime.Now.ToString ();
+		string result = System.DateTime.Now.ToString ();
 		if (result != string.Empty) {
 			
 			GlobalVariables.serverDateTime = result;
@@ -69,7 +65,7 @@ public class GiftLogic : MonoBehaviour
 				CheckGiftLogic ();
 				yield break;
 			} else if (mode == "checkDaily") {
-				ChecklNotificationDailyRewards ();
+				CheckNotificationDailyRewards ();
 			}
 		}
 	}
@@ -85,7 +81,7 @@ public class GiftLogic : MonoBehaviour
 
 
 
-	private void ChecklNotificationDailyRewards()
+	private void CheckNotificationDailyRewards()
 	{
 		int remainingSec = 1;
 		DateTime lastDate = DateTime.Parse ( PlayerPrefs.GetString ("lastDailyRewards"));
@@ -167,8 +163,8 @@ public class GiftLogic : MonoBehaviour
 		Debug.Log ("DisableFacebookButton()");
 		if (PlayerPrefs.HasKey ("FacebookLoged") && bool.Parse(PlayerPrefs.GetString ("FacebookLoged"))) {
 			
-			GameObject visitPageObj = GameObject.Find ("UiCanvasMainMenu").transform.Find ("InAppAndroid").Find ("Background").Find ("MenuHolder").Find ("MenuGrid").Find ("FacebookLoginButton").gameObject;
-			visitPageObj.SetActive (false);
+			GameObject facebookLoginObj = GameObject.Find ("UiCanvasMainMenu").transform.Find ("InAppAndroid").Find ("Background").Find ("MenuHolder").Find ("MenuGrid").Find ("FacebookLoginButton").gameObject;
+			facebookLoginObj.SetActive (false);
 			CloseInAPP ();
 		}
 	}
