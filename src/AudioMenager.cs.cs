@@ -35,10 +35,10 @@ public class AudioMenager : MonoBehaviour {
             aC.playOnAwake = false;
         }
 
-        SetAudioClipsOnELements(UIRoot);
+        SetAudioClipsOnElements(UIRoot);
     }
 
-    public void SetAudioClipsOnELements(GameObject root)
+    public void SetAudioClipsOnElements(GameObject root)
     {
         if (root != null)
         {
@@ -49,7 +49,7 @@ public class AudioMenager : MonoBehaviour {
                     Button b = t.GetComponent<Button>();
                     b.onClick.AddListener(() => PlayAudioClip("Button"));
                 }
-                SetAudioClipsOnELements(t.gameObject);
+                SetAudioClipsOnElements(t.gameObject);
             }
         }
     }

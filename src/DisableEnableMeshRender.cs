@@ -12,23 +12,23 @@ public class DisableEnableMeshRender : MonoBehaviour
 		DisableMeshRenderer (rootOfShoe);
 		if (rootOfGUI == null) 
 		{
-			rootOfGUI = GameObject.Find ("UiCanvasMainMenu").gameObject;
+			rootOfGUI = GameObject.Find ("UiCanvasMainMenu");
 		}
-		AddScirptToGuiELements (rootOfGUI);
+		AddScriptToGuiElements (rootOfGUI);
 	}
 	// Use this for initialization
 	public void Start () 
 	{
 	}
-	public void AddScirptToGuiELements(GameObject root)
+	public void AddScriptToGuiElements(GameObject root)
 	{
 		foreach (Transform child in root.transform) {
 			GameObject go = child.gameObject;
 			if(go!=GameObject.Find ("UiCanvasMainMenu").transform.Find ("Background").gameObject)
 			{
-			if (go.transform.GetComponent<Button> () != null || go.transform.GetComponent<Slider> () != null || go.transform.GetComponent<ScrollRect>() != null ||  go.transform.GetComponent<Scrollbar> () != null) 
+			if (go.GetComponent<Button> () != null || go.GetComponent<Slider> () != null || go.GetComponent<ScrollRect>() != null ||  go.GetComponent<Scrollbar> () != null) 
 				{
-				if (go.transform.GetComponent <LazyLoadMenuLoad>() == null) {
+				if (go.GetComponent <LazyLoadMenuLoad>() == null) {
 							go.AddComponent<ScrollBarDisableRotOfModel> ();
 				}
 				}
@@ -41,7 +41,7 @@ public class DisableEnableMeshRender : MonoBehaviour
 			{
 				go.SetActive(false);
 			}
-			AddScirptToGuiELements (go);
+			AddScriptToGuiElements (go);
 			}
 		}
     public void DisableMeshRenderer(GameObject parent)
@@ -63,10 +63,10 @@ public class DisableEnableMeshRender : MonoBehaviour
                         deleteBrackets = deleteBrackets.Remove(deleteBrackets.Length - 1);
                 }
                 currentChild.name = deleteBrackets;
-                MeshRenderer script = currentChild.GetComponent<MeshRenderer>();
-                if (script != null)
+                MeshRenderer meshRenderer = currentChild.GetComponent<MeshRenderer>();
+                if (meshRenderer != null)
                 {
-                    script.enabled = setOnOf;
+                    meshRenderer.enabled = setOnOf;
                     currentChild.AddComponent<MeshCollider>();
                     currentChild.AddComponent<ScrollBarDisableRotOfModel>();
                     currentChild.GetComponent<Collider>().enabled = false;

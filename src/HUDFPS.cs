@@ -13,7 +13,7 @@ public class HUDFPS : MonoBehaviour
 	{
 
 		if (GameObject.Find ("FPS") != null) {
-			guiText = GameObject.Find ("FPS").transform.gameObject.GetComponent<Text> ();
+			guiText = GameObject.Find ("FPS").GetComponent<Text> ();
 		}
 		timeleft = updateInterval;
 	}

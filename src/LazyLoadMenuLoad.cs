@@ -60,21 +60,21 @@ public class LazyLoadMenuLoad : MonoBehaviour {
 
 	IEnumerator LoadImage(int id) {
 
-		SaveItem sb=null;
+		SaveItem saveItem=null;
 		foreach (SaveItem item in GlobalVariables.listSaveItem) {
 			if (item.indexName==id) {
-				sb=item;
+				saveItem=item;
 				break;
 			}
 		}
 
 		string path = System.IO.Path.Combine(Parser.GetDataPath(), "SAVED_DESIGNS/thumbnails");
 
-		if (sb!=null) {
-			path = System.IO.Path.Combine(path, sb.userName+"_"+sb.indexName.ToString() + ".png");
+		if (saveItem!=null) {
+			path = System.IO.Path.Combine(path, saveItem.userName+"_"+saveItem.indexName.ToString() + ".png");
 			path = "file:///" + path;
 		
-			if (sb.indexName>0) {
+			if (saveItem.indexName>0) {
 				WWW www = new WWW(path);
 				yield return www;
 				if (www.error != null) {
@@ -88,11 +88,10 @@ public class LazyLoadMenuLoad : MonoBehaviour {
 				www.Dispose() ; 
 			}
 			else {
-				texture = (Texture2D)Resources.Load("XML/SAVED_DESIGNS/thumbnails/"+sb.userName+"_"+sb.indexName.ToString());
+				texture = (Texture2D)Resources.Load("XML/SAVED_DESIGNS/thumbnails/"+saveItem.userName+"_"+saveItem.indexName.ToString());
 			}
 			if (texture!=null) {
-				Sprite s = new Sprite();
-				s = Sprite.Create(texture,new Rect(0,0,texture.height,texture.height),new Vector2(0,0));
+				Sprite s = Sprite.Create(texture,new Rect(0,0,texture.height,texture.height),new Vector2(0,0));
 				loadingObj.GetComponent<Animation>().Stop("Loading0-360");
 				loadingObj.GetComponent<UnityEngine.UI.Image>().enabled = false;
 				imageObj.GetComponent<UnityEngine.UI.Image>().enabled = true;
@@ -104,7 +103,7 @@ public class LazyLoadMenuLoad : MonoBehaviour {
 
 	public void ChangedPosition() {
 		int s = 0;
-		foreach(Transform t in transform.GetComponent<UnityEngine.UI.ScrollRect>().transform.GetChild(0).transform) {
+		foreach(Transform t in transform.GetComponent<UnityEngine.UI.ScrollRect>().transform.GetChild(0)) {
 			if (t.gameObject.activeSelf) {
 				s++;
 			}
@@ -121,7 +120,7 @@ public class LazyLoadMenuLoad : MonoBehaviour {
 		float barTop = 0;
 		float barBottom = heightSaveItem;
 		List<Transform>tList = new List<Transform>();
-		foreach(Transform t in transform.GetComponent<UnityEngine.UI.ScrollRect>().transform.GetChild(0).transform) {
+		foreach(Transform t in transform.GetComponent<UnityEngine.UI.ScrollRect>().transform.GetChild(0)) {
 			tList.Add(t);
 		}
 
